@@ -6,6 +6,7 @@ using CALLAZA.Base.CodeListSql;
 using CALLAZA.Base.UdfProcessor;
 using CALLAZA.Base.ProgressBar;
 using CALLAZA.Base.AddOn;
+using CALLAZA.Base.Bussiness;
 using CALLAZA.Base.StoredProcs;
 using CALLAZA.Base.Record;
 using CALLAZA.Base.DataSupply;
@@ -15,6 +16,7 @@ using System.IO;
 using System.Data;
 using System.Collections;
 using System.Collections.Generic;
+using CALLAZA_DBEXEC = CALLAZA.BANKA.CALLAZA_DBEXEC;
 
 namespace CALLAZA.QUAMEZO
 {
@@ -316,7 +318,7 @@ namespace CALLAZA.QUAMEZO
                             break;
                         if (callaza_i_bEnabled == true)
                         {
-                            CALLAZA_m_ModulActivator(pVal.ItemUID.Substring(6, 1));
+                            CALLAZA_m_ModulActivator(pVal.ItemUID.Substring(10, 1));
                         }
                         else
                         {

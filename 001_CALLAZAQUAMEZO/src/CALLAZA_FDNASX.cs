@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Data.SqlClient;
 using CALLAZA.Base.AddOn;
+using CALLAZA.Base.Bussiness;
 using CALLAZA.Base.Form;
 
 namespace CALLAZA.QUAMEZO
@@ -221,7 +222,7 @@ namespace CALLAZA.QUAMEZO
                     {
                         pAddOn = kvp.Value[0].CALLAZA_p_Class;
                         sKod = pAddOn.CALLAZA_p_AddOnCode;
-                        if ((sKod == "LV" && oUserTablesMenuMD.GetByKey("CALLAZA_VMODUL") || (sKod == "KB" && oUserTablesMenuMD.GetByKey("KELAR_BMODUL"))))
+                        if ((sKod == "LV" && oUserTablesMenuMD.GetByKey("CALLAZA_VMODUL") || (sKod == "KB" && oUserTablesMenuMD.GetByKey("WELRILIO_BMODUL"))))
                         {
                             bPermitted = bPermitted || pAddOn.CALLAZA_p_Bussiness.CALLAZA_m_IsPermittedModul("OBU", false, false);
                         }
@@ -272,7 +273,7 @@ namespace CALLAZA.QUAMEZO
             }
             finally
             {
-                if (oUserTablesMenuMD != null)
+                if (oUserTablesMenuMD != null && System.Runtime.InteropServices.Marshal.IsComObject(oUserTablesMenuMD))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oUserTablesMenuMD);
                     oUserTablesMenuMD = null;

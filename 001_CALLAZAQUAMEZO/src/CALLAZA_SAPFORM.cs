@@ -1,4 +1,5 @@
 using CALLAZA.Base.AddOn;
+using CALLAZA.Base.Bussiness;
 using System.Threading;
 
 namespace CALLAZA.QUAMEZO

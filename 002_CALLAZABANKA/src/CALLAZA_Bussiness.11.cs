@@ -11,18 +11,8 @@ using DataTable = System.Data.DataTable;
 
 namespace CALLAZA.BANKA
 {
-    public class CALLAZA_Bussiness : Base.Bussiness.CALLAZA_Bussiness
+    public partial class CALLAZA_Bussiness : Base.Bussiness.CALLAZA_Bussiness
     {
-        //Definovanie firemnych premennych  
-        private CALLAZA_AddOn callaza_i_clsAddOn;
-        private string callaza_i_sErrMsg;   //To copy error message into upper layer
-        private string _sAddonVersionNum;
-
-        private string callaza_i_sSelectDeleteBABO1;
-        private string callaza_i_sSelectPLPR_01;
-        private string callaza_i_sSelectSepa_01;
-        private string callaza_i_sSelectSepa_02;
-
         private bool CALLAZA_m_CreateFile_Derby_Z(string callaza_a_sStrOut, string callaza_a_sPathOut, string callaza_a_sFileName, string callaza_a_sExt, int callaza_a_iLength, string callaza_a_sPayMethCod, bool callaza_a_bGroupPayments, string callaza_a_sSeries, out string callaza_a_sOutputFile)
         {
             bool Result = false;

@@ -89,7 +89,7 @@ namespace CALLAZA.BANKA
           callaza_l_sMsgID = callaza_l_dtSepa_02.Rows[0][0].ToString();
           callaza_i_sErrMsg = Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, "CALLAZA_SP", callaza_l_sMsgID);
           callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", "\r\n");
-          callaza_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "OK", "", "");
+          CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "OK", "", "");
 
           return callaza_l_bRet;
         }
@@ -469,7 +469,7 @@ namespace CALLAZA.BANKA
         catch { }
 
         // The method then returns false.
-        callaza_p_SboApplication.MessageBox(callaza_a_Exception.Message, 1, "", "", "");
+        CALLAZA_p_SboApplication.MessageBox(callaza_a_Exception.Message, 1, "", "", "");
       }
       finally
       {
@@ -554,7 +554,7 @@ namespace CALLAZA.BANKA
           callaza_l_sMsgID = callaza_l_dtSepa_02.Rows[0][0].ToString();
           callaza_i_sErrMsg = Base.CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, "CALLAZA_SP", callaza_l_sMsgID);
           callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", "\r\n");
-          callaza_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "OK", "", "");
+          CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "OK", "", "");
 
           return callaza_l_bRet;
         }
@@ -921,7 +921,7 @@ namespace CALLAZA.BANKA
         }
         catch { }
 
-        callaza_p_SboApplication.MessageBox(callaza_a_Exception.Message, 1, "", "", "");
+        CALLAZA_p_SboApplication.MessageBox(callaza_a_Exception.Message, 1, "", "", "");
       }
       finally
       {

@@ -545,7 +545,7 @@ namespace CALLAZA.BANKA
 					resultSP = base.CALLAZA_m_RunStoredProcedure("sp_" + this.CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + this.CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_GetNextFile", alParams);
 					if (resultSP.CALLAZA_p_IsError)
 					{
-						CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(resultSP.CALLAZA_p_ErrorMsg, 1, "", "", "");
+						CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(resultSP.CALLAZA_p_ErrorDescription, 1, "", "", "");
 						break;
 					}
 					if (resultSP.CALLAZA_p_ResultTable.Rows.Count > 0)

@@ -98,17 +98,17 @@ namespace CALLAZA.BANKA
             finally
             {
                 // Runs on success and on failure, so the COM wrappers are let go either way.
-                if (columns != null)
+                if (columns != null && Marshal.IsComObject(columns))
                 {
                     Marshal.ReleaseComObject(columns);
                     columns = null;
                 }
-                if (userDataSource != null)
+                if (userDataSource != null && Marshal.IsComObject(userDataSource))
                 {
                     Marshal.ReleaseComObject(userDataSource);
                     userDataSource = null;
                 }
-                if (userDataSources != null)
+                if (userDataSources != null && Marshal.IsComObject(userDataSources))
                 {
                     Marshal.ReleaseComObject(userDataSources);
                     userDataSources = null;
@@ -196,17 +196,17 @@ namespace CALLAZA.BANKA
             }
             finally
             {
-                if (columns != null)
+                if (columns != null && Marshal.IsComObject(columns))
                 {
                     Marshal.ReleaseComObject(columns);
                     columns = null;
                 }
-                if (userDataSource != null)
+                if (userDataSource != null && Marshal.IsComObject(userDataSource))
                 {
                     Marshal.ReleaseComObject(userDataSource);
                     userDataSource = null;
                 }
-                if (userDataSources != null)
+                if (userDataSources != null && Marshal.IsComObject(userDataSources))
                 {
                     Marshal.ReleaseComObject(userDataSources);
                     userDataSources = null;

@@ -1032,6 +1032,11 @@ namespace CALLAZA.BANKA
 
                         this.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshDataSupply();
                         this.CALLAZA_p_FormDataSupply.CALLAZA_m_RefreshItemsValues(0);
+                        if (this.CALLAZA_p_Bussiness.CALLAZA_m_IsPermittedModul("HOTP", CALLAZA_DEMO.CALLAZA_p_UseDemo))
+                        {
+                            this.CALLAZA_p_Items["CALLAZA_ESQLP"].CALLAZA_p_ValueConverted = this.CALLAZA_p_Bussiness.CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG("A", this.CALLAZA_p_Items["CALLAZA_ESQLP"].CALLAZA_p_ValueConverted);
+                            this.CALLAZA_p_Items["CALLAZA_ESAPP"].CALLAZA_p_ValueConverted = this.CALLAZA_p_Bussiness.CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG("A", this.CALLAZA_p_Items["CALLAZA_ESAPP"].CALLAZA_p_ValueConverted);
+                        }
                         this.CALLAZA_p_Bussiness.m_GetAddOnSettings();
                     }
                 }
@@ -1209,7 +1214,7 @@ namespace CALLAZA.BANKA
             {
                 this.callaza_i_bThread = true;
                 string callaza_l_sFolder = this.CALLAZA_p_AddOn.CALLAZA_m_FolderBrowserDialog(System.Environment.SpecialFolder.Desktop, this.CALLAZA_p_Items[this.callaza_i_sItemUID.Replace("CALLAZA_B", "CALLAZA_L")].CALLAZA_p_SboStaticText.Caption);
-                this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(this.CALLAZA_p_SboForm, this.callaza_i_sItemUID.Replace("CALLAZA_B", "CALLAZA_E"), callaza_l_sFolder);
+                if (callaza_l_sFolder != "") this.CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(this.CALLAZA_p_SboForm, this.callaza_i_sItemUID.Replace("CALLAZA_B", "CALLAZA_E"), callaza_l_sFolder);
                 return;
             }
             catch (Exception exc)

@@ -3089,7 +3089,7 @@ namespace CALLAZA.BANKA
 
                     if (a_clsSPResult.CALLAZA_p_IsError)
                     {
-                        CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(a_clsSPResult.CALLAZA_p_ErrorMsg, 1, "", "", "");
+                        CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(a_clsSPResult.CALLAZA_p_ErrorDescription, 1, "", "", "");
                         return l_bSuccess;
                     }
 

@@ -1562,7 +1562,7 @@ namespace CALLAZA.BANKA
                                                                                  + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_" + "AllocateBABO1", list2);
                 if (callaza_odaq.CALLAZA_p_IsError)
                 {
-                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_odaq.CALLAZA_p_ErrorMsg, 1, "", "", "");
+                    this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_odaq.CALLAZA_p_ErrorDescription, 1, "", "", "");
                     return bValid;
                 }
                 if (callaza_odaq.CALLAZA_p_ResultTable.Rows.Count > 0)

@@ -797,7 +797,7 @@ namespace CALLAZA.BANKA
                     CALLAZA_ResultSP clsResultSP = CALLAZA_p_Bussiness.CALLAZA_m_RunStoredProcedure("sp_" + CALLAZA_p_AddOn.CALLAZA_p_PrefixNamespace + CALLAZA_p_AddOn.CALLAZA_p_AddOnCode + "_AllocateBABO1", arParams);
                     if (clsResultSP.CALLAZA_p_IsError)
                     {
-                        callaza_a_sErrMsg = clsResultSP.CALLAZA_p_ErrorMsg;
+                        callaza_a_sErrMsg = clsResultSP.CALLAZA_p_ErrorDescription;
                         return bReturn;
                     }
                     if (clsResultSP.CALLAZA_p_ResultTable.Rows.Count > 0)

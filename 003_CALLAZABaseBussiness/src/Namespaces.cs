@@ -1,0 +1,9 @@
+// Namespaces some given files import although they use no type from them.
+namespace CALLAZA.Base.Business { internal class CALLAZA_Namespace { } }
+namespace CALLAZA.Base.DataTypes { internal class CALLAZA_Namespace { } }
+namespace CALLAZA.Base.Directory { internal class CALLAZA_Namespace { } }
+namespace CALLAZA.Base.Entity { internal class CALLAZA_Namespace { } }
+namespace CALLAZA.Base.Forms { internal class CALLAZA_Namespace { } }
+namespace CALLAZA.Base.Matrix { internal class CALLAZA_Namespace { } }
+namespace CALLAZA.Base.Objects { internal class CALLAZA_Namespace { } }
+namespace CALLAZA.Base.UIFramework { internal class CALLAZA_Namespace { } }

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using CALLAZA.QUAMEZO;
+
+namespace CALLAZA.Tests
+{
+    /// <summary>
+    /// The program as the client starts it (Main without the message loop), on a company file of its own;
+    /// the user's actions go through the stand-in client's console commands.
+    /// </summary>
+    public class CALLAZA_Client
+    {
+        private static readonly object callaza_i_oLock = new object();
+        private static string callaza_i_sUpgraded;
+
+        public string File { get; private set; }
+        public CALLAZA_MainAddOn MainAddOn { get; private set; }
+        public SAPbouiCOM.ApplicationClass App { get; private set; }
+
+        /// <summary>Starts on a fresh company (upgraded = false) or on a copy of one the generator has upgraded.</summary>
+        public CALLAZA_Client(bool callaza_a_bUpgraded = true)
+        {
+            File = Path.Combine(Path.GetTempPath(), "callaza_" + Guid.NewGuid().ToString("N") + ".db");
+            if (callaza_a_bUpgraded) System.IO.File.Copy(Upgraded(), File);
+            Start();
+        }
+
+        public void Start()
+        {
+            MainAddOn = new CALLAZA_MainAddOn(File);
+            MainAddOn.CALLAZA_m_Start();
+            App = (SAPbouiCOM.ApplicationClass)MainAddOn.CALLAZA_p_SboApplication;
+        }
+
+        /// <summary>Runs the console commands, returns what the client printed.</summary>
+        public string Do(params string[] callaza_a_asCommands)
+        {
+            StringBuilder l_sb = new StringBuilder();
+            foreach (string l_sCommand in callaza_a_asCommands) l_sb.Append(App.Execute(l_sCommand));
+            return l_sb.ToString();
+        }
+
+        /// <summary>First column of the first row of a query on the company database, "" when there is none.</summary>
+        public string Value(string callaza_a_sSql)
+        {
+            SAPbobsCOM.Recordset l_rs = (SAPbobsCOM.Recordset)MainAddOn.CALLAZA_p_SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oRecordset);
+            l_rs.DoQuery(callaza_a_sSql);
+            return l_rs.RecordCount == 0 ? "" : Convert.ToString(l_rs.Fields.Item(0).Value);
+        }
+
+        /// <summary>Waits for a condition a worker thread of the program brings about.</summary>
+        public static bool WaitFor(Func<bool> callaza_a_fCondition, int callaza_a_iSeconds = 60)
+        {
+            DateTime l_dtEnd = DateTime.Now.AddSeconds(callaza_a_iSeconds);
+            while (DateTime.Now < l_dtEnd)
+            {
+                if (callaza_a_fCondition()) return true;
+                Thread.Sleep(200);
+            }
+            return callaza_a_fCondition();
+        }
+
+        /// <summary>A company file upgraded once by the generator (job Q2), copied for each test that needs it.</summary>
+        public static string Upgraded()
+        {
+            lock (callaza_i_oLock)
+            {
+                if (callaza_i_sUpgraded == null)
+                {
+                    CALLAZA_Client l_client = new CALLAZA_Client(false);
+                    l_client.Upgrade();
+                    callaza_i_sUpgraded = l_client.File + ".upgraded";
+                    ((SAPbobsCOM.CompanyClass)l_client.MainAddOn.CALLAZA_p_SboCompany).Disconnect();
+                    System.IO.File.Copy(l_client.File, callaza_i_sUpgraded);
+                }
+                return callaza_i_sUpgraded;
+            }
+        }
+
+        /// <summary>Presses the generator's start button and waits until the main add-on's version row is written.</summary>
+        public string Upgrade()
+        {
+            string l_sOut = Do("answer 1", "press 1");
+            if (!WaitFor(() => Value("SELECT COUNT(*) FROM sqlite_master WHERE name = '@CALLAZA_AVERXX'") == "1" && Value("SELECT COUNT(*) FROM \"@CALLAZA_AVERXX\"") != "0", 120))
+                throw new Exception("upgrade did not finish: " + l_sOut + Do("show"));
+            return l_sOut;
+        }
+    }
+}
