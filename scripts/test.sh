@@ -15,7 +15,8 @@ runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9
 export MONO_IOMAP=all
 out=$(xvfb-run -a mono "$runner" bin/CALLAZA.Tests.dll -noshadow -parallel none 2>&1)
 rc=$?
-echo "$out" | grep -vE "^\s*$" | tail -60
+echo "$out" > bin/test-output.log
+echo "$out" | grep -E "\[FAIL\]|Assert|Expected|Actual|Exception|Total:" | head -150
 sum=$(echo "$out" | grep -E "Total: [0-9]+" | tail -1)
 total=$(echo "$sum" | sed -E 's/.*Total: ([0-9]+).*/\1/')
 failed=$(echo "$sum" | sed -E 's/.*Failed: ([0-9]+).*/\1/')

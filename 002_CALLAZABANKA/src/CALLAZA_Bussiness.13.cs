@@ -761,7 +761,7 @@ namespace CALLAZA.BANKA
                         sPmtInfId1 = sPmtInfId1 + "<Nm>" + sProm + "</Nm>";
                         sPmtInfId1 = sPmtInfId1 + "<PstlAdr>";
                         sProm = htBP["countrycode"].ToString();
-                        sPmtInfId1 = sPmtInfId1 + "<Ctry>" + myCountryCode + "</Ctry>";
+                        sPmtInfId1 = sPmtInfId1 + "<Ctry>" + sProm + "</Ctry>";
                         sProm = htBP["street"].ToString();
                         if (sProm != "")
                         {

@@ -723,7 +723,7 @@ namespace CALLAZA.BANKA
 
             callaza_l_sMemo += "<PstlAdr>";
             callaza_l_sPomTemp = callaza_l_htBPInfo["countrycode"].ToString();
-            callaza_l_sMemo = callaza_l_sMemo + "<Ctry>" + callaza_l_sCtry + "</Ctry>";
+            callaza_l_sMemo = callaza_l_sMemo + "<Ctry>" + callaza_l_sPomTemp + "</Ctry>";
             // Street and city each become an AdrLine only when non-empty. PstlAdr itself is always
             // written.
             callaza_l_sPomTemp = callaza_l_htBPInfo["street"].ToString();

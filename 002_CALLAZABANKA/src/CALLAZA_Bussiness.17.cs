@@ -147,7 +147,7 @@ namespace CALLAZA.BANKA
                     }
                     // own account as the special statement gives it ("prefix-number" without leading zeros)
                     line(":52D:" + sMyAccount);
-                    line(row["Charges"].ToString() == "BN2" ? "0" : sMyAccount);
+                    line(row["Charges"].ToString() == "BN2" ? "0000000000000000" : sMyAccount);
                     text = row["DocCur"].ToString().PadRight(3, ' ').Substring(0, 3).ToUpper();
                     line(text + " " + text);
                     line((row["ConsSym"].ToString() != "" ? row["ConsSym"].ToString().PadLeft(4, '0').Substring(1, 3) : "120") + " "

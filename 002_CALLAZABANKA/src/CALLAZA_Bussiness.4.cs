@@ -889,7 +889,11 @@ namespace CALLAZA.BANKA
             {
                 #region Nastavenie parametrov
                 string callaza_sDirectory = CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath;
-                string callaza_sUrl = "https://report.financnasprava.sk/";
+                // Source of the lists (setting U_WELRILIO_OBUS): an address (http(s)://, file://) to download from, or a folder (or a file in it) of this machine.
+                this.m_GetAddOnSettings();
+                string callaza_sUrl = _drNastavenia == null ? "" : _drNastavenia["U_WELRILIO_OBUS"].ToString().Trim();
+                bool callaza_bWeb = callaza_sUrl.Contains("://");
+                callaza_sUrl = callaza_bWeb ? callaza_sUrl.TrimEnd('/') + "/" : (File.Exists(callaza_sUrl) ? Path.GetDirectoryName(callaza_sUrl) : callaza_sUrl);
                 string callaza_sFileIBAN = "ds_dph_iban";
                 string callaza_sFileOUD = "ds_dph_oud";
                 string callaza_sDate = DateTime.Now.ToString("yyyyMMdd");
@@ -904,14 +908,16 @@ namespace CALLAZA.BANKA
 
                 // The zip name carries today's date as yyyyMMdd, so each list is downloaded at
                 // most once a day. A zip already present for today is reused without downloading.
-                if (!File.Exists(callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip"))
+                if (!callaza_bWeb || !File.Exists(callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip"))
                 {
-                    callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileIBAN + ".zip", callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip");
+                    if (callaza_bWeb) callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileIBAN + ".zip", callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip");
+                    else File.Copy(Path.Combine(callaza_sUrl, callaza_sFileIBAN + ".zip"), callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip", true);
                 }
 
-                if (!File.Exists(callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip"))
+                if (!callaza_bWeb || !File.Exists(callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip"))
                 {
-                    callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileOUD + ".zip", callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip");
+                    if (callaza_bWeb) callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileOUD + ".zip", callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip");
+                    else File.Copy(Path.Combine(callaza_sUrl, callaza_sFileOUD + ".zip"), callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip", true);
                 }
 
                 callaza_wcClient.Dispose();

@@ -62,7 +62,8 @@ namespace CALLAZA.Tests
             return callaza_a_fCondition();
         }
 
-        /// <summary>A company file upgraded once by the generator (job Q2), copied for each test that needs it.</summary>
+        /// <summary>A company file upgraded once by the generator (job Q2) with the bank segment activated (job Q3),
+        /// copied for each test that needs it.</summary>
         public static string Upgraded()
         {
             lock (callaza_i_oLock)
@@ -71,21 +72,47 @@ namespace CALLAZA.Tests
                 {
                     CALLAZA_Client l_client = new CALLAZA_Client(false);
                     l_client.Upgrade();
+                    l_client.Restart();
+                    l_client.SetSegment(true);
+                    l_client.Stop();
                     callaza_i_sUpgraded = l_client.File + ".upgraded";
-                    ((SAPbobsCOM.CompanyClass)l_client.MainAddOn.CALLAZA_p_SboCompany).Disconnect();
                     System.IO.File.Copy(l_client.File, callaza_i_sUpgraded);
                 }
                 return callaza_i_sUpgraded;
             }
         }
 
-        /// <summary>Presses the generator's start button and waits until the main add-on's version row is written.</summary>
+        /// <summary>Ticks the bank segment in the generator opened at start, presses its start button and waits for the
+        /// segment's version row.</summary>
         public string Upgrade()
         {
-            string l_sOut = Do("answer 1", "press 1");
-            if (!WaitFor(() => Value("SELECT COUNT(*) FROM sqlite_master WHERE name = '@CALLAZA_AVERXX'") == "1" && Value("SELECT COUNT(*) FROM \"@CALLAZA_AVERXX\"") != "0", 120))
+            string l_sOut = Do("press CALLAZA_OS1A", "answer 1", "press 1");
+            if (!WaitFor(() => Value("SELECT COUNT(*) FROM sqlite_master WHERE name = '@CALLAZA_ASEGMXX'") == "1" && Value("SELECT COUNT(*) FROM \"@CALLAZA_ASEGMXX\"") != "0", 120))
                 throw new Exception("upgrade did not finish: " + l_sOut + Do("show"));
             return l_sOut;
+        }
+
+        /// <summary>Switches the bank segment on or off through the menu Segments (generator in mode A).</summary>
+        public string SetSegment(bool callaza_a_bActive)
+        {
+            string l_sFlag = callaza_a_bActive ? "Y" : "N";
+            string l_sOut = Do("menu CALLAZA_QM_CALLAZA_SAPMENUX_A", "press CALLAZA_OS1A", "answer 1", "press 1");
+            if (!WaitFor(() => Value("SELECT U_CALLAZA_SGACT FROM \"@CALLAZA_ASEGMXX\" ORDER BY Code DESC") == l_sFlag))
+                throw new Exception("segment not switched: " + l_sOut);
+            return l_sOut + Do("close");
+        }
+
+        /// <summary>The client shuts down and starts the add-on again on the same company file.</summary>
+        public void Restart()
+        {
+            Stop();
+            Start();
+        }
+
+        public void Stop()
+        {
+            Do("quit");
+            ((SAPbobsCOM.CompanyClass)MainAddOn.CALLAZA_p_SboCompany).Disconnect();
         }
     }
 }

@@ -27,6 +27,7 @@ namespace CALLAZA.Base.AddOn
         private Hashtable callaza_i_htRpts = new Hashtable();
         private Hashtable callaza_i_htRptSAPMenus = new Hashtable();
         private Hashtable callaza_i_htMenuItems = new Hashtable();
+        private Hashtable callaza_i_htFormLayouts = new Hashtable();
         private ArrayList callaza_i_alMenuUIDs = new ArrayList();
         private DataSet callaza_i_dsAddOn, callaza_i_dsCompany, callaza_i_dsSP, callaza_i_dsOB, callaza_i_dsUP;
         private DataRow callaza_i_drDef;
@@ -416,15 +417,27 @@ namespace CALLAZA.Base.AddOn
         }
 
         /// <summary>
-        /// Closes the add-on's open forms (after an upgrade they belong to the old structure); the form handling the current event stays.
+        /// Layout XML of a form (res/Forms/&lt;name&gt;.xml), read once; null when the add-on has none.
+        /// </summary>
+        internal string CALLAZA_m_GetFormLayout(string callaza_a_sFormName)
+        {
+            lock (callaza_i_htFormLayouts)
+            {
+                if (!callaza_i_htFormLayouts.ContainsKey(callaza_a_sFormName))
+                {
+                    string l_sFile = CALLAZA_p_FormsDirectoryPath + callaza_a_sFormName + ".xml";
+                    callaza_i_htFormLayouts[callaza_a_sFormName] = File.Exists(l_sFile) ? File.ReadAllText(l_sFile) : null;
+                }
+                return (string)callaza_i_htFormLayouts[callaza_a_sFormName];
+            }
+        }
+
+        /// <summary>
+        /// Drops the form layouts read so far (after an upgrade the next forms are built from the files again).
         /// </summary>
         public void CALLAZA_m_DeleteUserForms()
         {
-            foreach (CALLAZA_Form l_clsForm in new ArrayList(callaza_i_htFormsCollection.Values))
-            {
-                if (l_clsForm.CALLAZA_p_SboForm == null || l_clsForm.CALLAZA_p_InEvent) continue;
-                l_clsForm.CALLAZA_m_Dispose(true);
-            }
+            lock (callaza_i_htFormLayouts) callaza_i_htFormLayouts.Clear();
         }
 
         #endregion

@@ -34,7 +34,6 @@ namespace CALLAZA.Base.Form
         private CALLAZA_AdditiveValues callaza_i_clsAdditiveValues = new CALLAZA_AdditiveValues();
         private CALLAZA_Form callaza_i_clsCallerForm;
         private Dictionary<string, List<string>> callaza_i_dicTableColumns = new Dictionary<string, List<string>>();
-        private int callaza_i_iInEvent;
         private bool callaza_i_bLoading;
         private bool callaza_i_bShow;
 
@@ -56,11 +55,11 @@ namespace CALLAZA.Base.Form
                 callaza_i_clsMatrixes = new CALLAZA_Matrixes(this);
                 callaza_i_clsFormDataSupply = new CALLAZA_FormDataSupply(this);
                 callaza_i_clsFormDataProcess = new CALLAZA_FormDataProcess(this);
-                string l_sLayout = callaza_a_clsAddOn.CALLAZA_p_FormsDirectoryPath + callaza_a_sFormName + ".xml";
-                if (File.Exists(l_sLayout))
+                string l_sLayout = callaza_a_clsAddOn.CALLAZA_m_GetFormLayout(callaza_a_sFormName);
+                if (l_sLayout != null)
                 {
                     XmlDocument l_xmlDoc = new XmlDocument();
-                    l_xmlDoc.Load(l_sLayout);
+                    l_xmlDoc.LoadXml(l_sLayout);
                     XmlElement l_xmlForm = (XmlElement)l_xmlDoc.SelectSingleNode("//form");
                     l_xmlForm.SetAttribute("uid", callaza_i_sFormUID);
                     callaza_i_bShow = l_xmlForm.GetAttribute("visible") != "0";
@@ -152,24 +151,14 @@ namespace CALLAZA.Base.Form
             }
         }
 
-        internal bool CALLAZA_p_InEvent { get { return callaza_i_iInEvent > 0; } }
-
         #endregion
 
         #region Internal: load, dispose, item ↔ column
 
         internal void CALLAZA_m_Load()
         {
-            callaza_i_iInEvent++;
-            try
-            {
-                CALLAZA_m_FormLoadEvent();
-                if (callaza_i_sboForm != null && callaza_i_bShow && !callaza_i_sboForm.Visible) callaza_i_sboForm.Visible = true;
-            }
-            finally
-            {
-                callaza_i_iInEvent--;
-            }
+            CALLAZA_m_FormLoadEvent();
+            if (callaza_i_sboForm != null && callaza_i_bShow && !callaza_i_sboForm.Visible) callaza_i_sboForm.Visible = true;
         }
 
         internal void CALLAZA_m_Dispose(bool callaza_a_bClose)
@@ -235,125 +224,101 @@ namespace CALLAZA.Base.Form
         internal void CALLAZA_m_ItemEvent(ref SAP.ItemEvent pVal, out bool BubbleEvent)
         {
             BubbleEvent = true;
-            callaza_i_iInEvent++;
-            try
+            bool l_bBefore = pVal.BeforeAction;
+            if (!l_bBefore && pVal.ColUID == "" && pVal.ItemUID != "" && callaza_i_sboForm != null &&
+                ((pVal.ItemChanged && (pVal.EventType == SAP.BoEventTypes.et_VALIDATE || pVal.EventType == SAP.BoEventTypes.et_COMBO_SELECT)) ||
+                 pVal.EventType == SAP.BoEventTypes.et_ITEM_PRESSED))
             {
-                bool l_bBefore = pVal.BeforeAction;
-                if (!l_bBefore && pVal.ColUID == "" && pVal.ItemUID != "" && callaza_i_sboForm != null &&
-                    ((pVal.ItemChanged && (pVal.EventType == SAP.BoEventTypes.et_VALIDATE || pVal.EventType == SAP.BoEventTypes.et_COMBO_SELECT)) ||
-                     pVal.EventType == SAP.BoEventTypes.et_ITEM_PRESSED))
+                try
                 {
-                    try
-                    {
-                        CALLAZA_Item l_clsItem = callaza_i_clsItems[pVal.ItemUID];
-                        if (pVal.EventType != SAP.BoEventTypes.et_ITEM_PRESSED || l_clsItem.CALLAZA_p_SboItem.Type == SAP.BoFormItemTypes.it_CHECK_BOX || l_clsItem.CALLAZA_p_SboItem.Type == SAP.BoFormItemTypes.it_OPTION_BUTTON)
-                            l_clsItem.CALLAZA_p_ValueChanged = true;
-                    }
-                    catch { }
+                    CALLAZA_Item l_clsItem = callaza_i_clsItems[pVal.ItemUID];
+                    if (pVal.EventType != SAP.BoEventTypes.et_ITEM_PRESSED || l_clsItem.CALLAZA_p_SboItem.Type == SAP.BoFormItemTypes.it_CHECK_BOX || l_clsItem.CALLAZA_p_SboItem.Type == SAP.BoFormItemTypes.it_OPTION_BUTTON)
+                        l_clsItem.CALLAZA_p_ValueChanged = true;
                 }
-                switch (pVal.EventType)
-                {
-                    case SAP.BoEventTypes.et_ITEM_PRESSED:
-                        if (l_bBefore) CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_CLICK:
-                        if (l_bBefore) CALLAZA_m_CLICK_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_CLICK_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_DOUBLE_CLICK:
-                        if (l_bBefore) CALLAZA_m_DOUBLE_CLICK_BeforeActionTRUE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_COMBO_SELECT:
-                        if (!l_bBefore) CALLAZA_m_COMBO_SELECT_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_VALIDATE:
-                        if (l_bBefore) CALLAZA_m_VALIDATE_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_VALIDATE_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_LOST_FOCUS:
-                        if (!l_bBefore) CALLAZA_m_LOST_FOCUS_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_CHOOSE_FROM_LIST:
-                        if (!l_bBefore) CALLAZA_m_CHOOSE_FROM_LIST_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_MATRIX_LINK_PRESSED:
-                        if (l_bBefore) CALLAZA_m_MATRIX_LINK_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_MATRIX_LINK_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_GRID_SORT:
-                        if (!l_bBefore) CALLAZA_m_GRID_SORT_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_FORM_ACTIVATE:
-                        if (!l_bBefore) CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_FORM_RESIZE:
-                        if (!l_bBefore) CALLAZA_m_FORM_RESIZE_BeforeActionFALSE(ref pVal, out BubbleEvent);
-                        break;
-                    case SAP.BoEventTypes.et_FORM_CLOSE:
-                        if (l_bBefore) CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, out BubbleEvent);
-                        else { CALLAZA_m_FORM_CLOSE_BeforeActionFALSE(ref pVal, out BubbleEvent); CALLAZA_m_Dispose(false); }
-                        break;
-                    case SAP.BoEventTypes.et_FORM_UNLOAD:
-                        if (!l_bBefore) CALLAZA_m_Dispose(false);
-                        break;
-                }
+                catch { }
             }
-            finally
+            switch (pVal.EventType)
             {
-                callaza_i_iInEvent--;
+                case SAP.BoEventTypes.et_ITEM_PRESSED:
+                    if (l_bBefore) CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_CLICK:
+                    if (l_bBefore) CALLAZA_m_CLICK_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_CLICK_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_DOUBLE_CLICK:
+                    if (l_bBefore) CALLAZA_m_DOUBLE_CLICK_BeforeActionTRUE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_COMBO_SELECT:
+                    if (!l_bBefore) CALLAZA_m_COMBO_SELECT_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_VALIDATE:
+                    if (l_bBefore) CALLAZA_m_VALIDATE_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_VALIDATE_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_LOST_FOCUS:
+                    if (!l_bBefore) CALLAZA_m_LOST_FOCUS_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_CHOOSE_FROM_LIST:
+                    if (!l_bBefore) CALLAZA_m_CHOOSE_FROM_LIST_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_MATRIX_LINK_PRESSED:
+                    if (l_bBefore) CALLAZA_m_MATRIX_LINK_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent); else CALLAZA_m_MATRIX_LINK_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_GRID_SORT:
+                    if (!l_bBefore) CALLAZA_m_GRID_SORT_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_FORM_ACTIVATE:
+                    if (!l_bBefore) CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_FORM_RESIZE:
+                    if (!l_bBefore) CALLAZA_m_FORM_RESIZE_BeforeActionFALSE(ref pVal, out BubbleEvent);
+                    break;
+                case SAP.BoEventTypes.et_FORM_CLOSE:
+                    if (l_bBefore) CALLAZA_m_FORM_CLOSE_BeforeActionTRUE(ref pVal, out BubbleEvent);
+                    else { CALLAZA_m_FORM_CLOSE_BeforeActionFALSE(ref pVal, out BubbleEvent); CALLAZA_m_Dispose(false); }
+                    break;
+                case SAP.BoEventTypes.et_FORM_UNLOAD:
+                    if (!l_bBefore) CALLAZA_m_Dispose(false);
+                    break;
             }
         }
 
         internal void CALLAZA_m_MenuEvent(ref SAP.MenuEvent pVal, out bool BubbleEvent)
         {
             BubbleEvent = true;
-            callaza_i_iInEvent++;
-            try
+            string l_sMenuUID = pVal.MenuUID;
+            SAP.Form l_sboForm = callaza_i_sboForm;
+            if (pVal.BeforeAction)
             {
-                string l_sMenuUID = pVal.MenuUID;
-                SAP.Form l_sboForm = callaza_i_sboForm;
-                if (pVal.BeforeAction)
+                switch (l_sMenuUID)
                 {
-                    switch (l_sMenuUID)
-                    {
-                        case "1281": CALLAZA_m_RecordFind_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
-                        case "1282": CALLAZA_m_RecordAdd_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
-                        case "1288": CALLAZA_m_RecordNext_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
-                        case "1289": CALLAZA_m_RecordPrevious_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
-                        case "1290": CALLAZA_m_RecordFirst_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
-                        case "1291": CALLAZA_m_RecordLast_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
-                    }
-                    if (l_sboForm != null && (l_sMenuUID == "1292" || l_sMenuUID.EndsWith("_1292")))
-                        CALLAZA_m_RowAdd_BeforeActionTRUE(ref l_sboForm, ref pVal, out BubbleEvent);
+                    case "1281": CALLAZA_m_RecordFind_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
+                    case "1282": CALLAZA_m_RecordAdd_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
+                    case "1288": CALLAZA_m_RecordNext_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
+                    case "1289": CALLAZA_m_RecordPrevious_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
+                    case "1290": CALLAZA_m_RecordFirst_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
+                    case "1291": CALLAZA_m_RecordLast_BeforeActionTRUE(ref pVal, out BubbleEvent); return;
                 }
-                else if (l_sboForm != null && l_sMenuUID == "4869")
-                    CALLAZA_m_SortTable_BeforeActionFALSE(ref l_sboForm, ref pVal, out BubbleEvent);
+                if (l_sboForm != null && (l_sMenuUID == "1292" || l_sMenuUID.EndsWith("_1292")))
+                    CALLAZA_m_RowAdd_BeforeActionTRUE(ref l_sboForm, ref pVal, out BubbleEvent);
             }
-            finally
-            {
-                callaza_i_iInEvent--;
-            }
+            else if (l_sboForm != null && l_sMenuUID == "4869")
+                CALLAZA_m_SortTable_BeforeActionFALSE(ref l_sboForm, ref pVal, out BubbleEvent);
         }
 
         internal void CALLAZA_m_RightClickEvent(ref SAP.ContextMenuInfo eventInfo, out bool BubbleEvent)
         {
             BubbleEvent = true;
-            callaza_i_iInEvent++;
-            try
+            if (eventInfo.BeforeAction)
             {
-                if (eventInfo.BeforeAction)
+                try
                 {
-                    try
-                    {
-                        if (eventInfo.ItemUID != "" && callaza_i_sboForm.Items.Item(eventInfo.ItemUID).Type == SAP.BoFormItemTypes.it_MATRIX)
-                            callaza_i_sboForm.Settings.MatrixUID = eventInfo.ItemUID;
-                    }
-                    catch { }
-                    CALLAZA_m_RIGHT_CLICK_BeforeActionTRUE(ref eventInfo, out BubbleEvent);
+                    if (eventInfo.ItemUID != "" && callaza_i_sboForm.Items.Item(eventInfo.ItemUID).Type == SAP.BoFormItemTypes.it_MATRIX)
+                        callaza_i_sboForm.Settings.MatrixUID = eventInfo.ItemUID;
                 }
-                else CALLAZA_m_RIGHT_CLICK_BeforeActionFALSE(ref eventInfo, out BubbleEvent);
+                catch { }
+                CALLAZA_m_RIGHT_CLICK_BeforeActionTRUE(ref eventInfo, out BubbleEvent);
             }
-            finally
-            {
-                callaza_i_iInEvent--;
-            }
+            else CALLAZA_m_RIGHT_CLICK_BeforeActionFALSE(ref eventInfo, out BubbleEvent);
         }
 
         #endregion

@@ -121,7 +121,7 @@ namespace CALLAZA.Base.Form
                         return;
                     case SAP.BoFormItemTypes.it_OPTION_BUTTON:
                         SAP.OptionBtn l_sboOption = (SAP.OptionBtn)l_o;
-                        if (l_sValue == "1" || l_sValue == "Y" || (l_sValue != "" && l_sValue == l_sboOption.ValOn)) l_sboOption.Select();
+                        if (string.IsNullOrEmpty(l_sboOption.ValOn) ? (l_sValue == "1" || l_sValue == "Y") : l_sValue == l_sboOption.ValOn) l_sboOption.Select();
                         return;
                     case SAP.BoFormItemTypes.it_FOLDER:
                         if (l_sValue == "Y") ((SAP.Folder)l_o).Select();
