@@ -45,6 +45,7 @@ namespace SAPbobsCOM
                     return callaza_i_company.Error(-2035, "This entry already exists in the following tables: '@" + TableName + "' (Code " + Code + ")");
                 if (callaza_i_company.Columns("@" + TableName).Exists(c => c.Key == "DocEntry") && callaza_i_row.Get("DocEntry") == null)
                     callaza_i_row.Set("DocEntry", callaza_i_company.Scalar("SELECT IFNULL(MAX(\"DocEntry\"), 0) + 1 FROM " + CompanyClass.Q("@" + TableName)));
+                if (!Mandatory(callaza_i_row.Lines[0], true)) return callaza_i_company.GetLastErrorCode();
                 callaza_i_company.Write("@" + TableName, callaza_i_row.Lines[0]);
                 callaza_i_sKey = Code;
                 return callaza_i_company.Ok();
@@ -57,9 +58,28 @@ namespace SAPbobsCOM
             {
                 Dictionary<string, object> l_values = new Dictionary<string, object>(callaza_i_row.Lines[0], StringComparer.OrdinalIgnoreCase);
                 l_values["Code"] = callaza_i_sKey ?? Code;
+                if (!Mandatory(l_values, false)) return callaza_i_company.GetLastErrorCode();
                 if (callaza_i_company.Write("@" + TableName, l_values, "Code") == 0) return callaza_i_company.Error(-2028, "No matching records found (@" + TableName + ", Code " + Code + ")");
                 return callaza_i_company.Ok();
             });
+        }
+
+        /// <summary>A field defined as mandatory takes its default on Add, else it must not be empty.</summary>
+        private bool Mandatory(Dictionary<string, object> values, bool add)
+        {
+            foreach (object[] l_f in callaza_i_company.Query("SELECT AliasID, Descr, Dflt FROM CUFD WHERE TableID = @t AND \"NotNull\" = 'Y'", "@" + TableName).Rows)
+            {
+                string l_sCol = "U_" + l_f[0];
+                object l_v;
+                values.TryGetValue(l_sCol, out l_v);
+                if (add && (l_v == null || Convert.ToString(l_v) == "") && Convert.ToString(l_f[2]) != "") values[l_sCol] = l_f[2];
+                else if (Convert.ToString(l_v) == "" && (add || values.ContainsKey(l_sCol)))
+                {
+                    callaza_i_company.Error(-5002, "Field '" + l_f[1] + "' (" + l_sCol + ") of '@" + TableName + "' must be filled in");
+                    return false;
+                }
+            }
+            return true;
         }
 
         public int Remove()
