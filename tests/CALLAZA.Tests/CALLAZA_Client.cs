@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using CALLAZA.QUAMEZO;
@@ -100,6 +101,21 @@ namespace CALLAZA.Tests
             if (!WaitFor(() => Value("SELECT U_CALLAZA_SGACT FROM \"@CALLAZA_ASEGMXX\" ORDER BY Code DESC") == l_sFlag))
                 throw new Exception("segment not switched: " + l_sOut);
             return l_sOut + Do("close");
+        }
+
+        /// <summary>The generator's newest upgrade log.</summary>
+        public static string NewestLog(CALLAZA_Client callaza_a_client)
+        {
+            return Directory.GetFiles(callaza_a_client.MainAddOn.CALLAZA_p_ReportsDirectoryPath, "DBGENERX_*.log").OrderBy(f => System.IO.File.GetLastWriteTime(f)).Last();
+        }
+
+        /// <summary>The command that unticks a module in the module chooser's matrix, found in its `show` output.</summary>
+        public static string ModuleCommand(string callaza_a_sShow, string callaza_a_sModul)
+        {
+            foreach (string l_sLine in callaza_a_sShow.Split('\n'))
+                if (l_sLine.Contains("CALLAZA_CMOD=" + callaza_a_sModul + " "))
+                    return "cell CALLAZA_MMOD CALLAZA_CACT " + l_sLine.Trim().Split(':')[0] + " N";
+            throw new Exception("no module " + callaza_a_sModul + " in " + callaza_a_sShow);
         }
 
         /// <summary>The client shuts down and starts the add-on again on the same company file.</summary>

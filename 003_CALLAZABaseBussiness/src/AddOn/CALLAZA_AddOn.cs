@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using SAP = SAPbouiCOM;
 using Com = SAPbobsCOM;
@@ -613,10 +614,12 @@ namespace CALLAZA.Base.AddOn
                     return;
                 }
                 CALLAZA_Form l_clsForm = null;
+                string l_sFormUID = null;
                 try
                 {
                     SAP.Form l_sboForm = callaza_i_sboApplication.Forms.ActiveForm;
-                    if (l_sboForm != null) l_clsForm = callaza_i_htFormsCollection[l_sboForm.UniqueID] as CALLAZA_Form;
+                    if (l_sboForm != null) l_sFormUID = l_sboForm.UniqueID;
+                    if (l_sboForm != null) l_clsForm = callaza_i_htFormsCollection[l_sFormUID] as CALLAZA_Form;
                 }
                 catch { }
                 if (l_clsForm != null)
@@ -624,6 +627,10 @@ namespace CALLAZA.Base.AddOn
                     l_clsForm.CALLAZA_m_MenuEvent(ref pVal, out BubbleEvent);
                     return;
                 }
+                // the watchers of the client's own forms: not while a form of another add-on is active
+                if (l_sFormUID != null && callaza_i_clsMainAddOn != null && (callaza_i_clsMainAddOn.CALLAZA_p_FormsCollection.ContainsKey(l_sFormUID)
+                    || callaza_i_clsMainAddOn.CALLAZA_p_Segments.Values.Any(l => l[0].CALLAZA_p_Class.CALLAZA_p_FormsCollection.ContainsKey(l_sFormUID))))
+                    return;
                 foreach (CALLAZA_Form l_clsWatcher in new ArrayList(callaza_i_htFormsCollection.Values))
                     if (l_clsWatcher.CALLAZA_p_SboForm == null && BubbleEvent)
                         l_clsWatcher.CALLAZA_m_MenuEvent(ref pVal, out BubbleEvent);
