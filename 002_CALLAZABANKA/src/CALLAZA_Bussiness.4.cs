@@ -889,9 +889,10 @@ namespace CALLAZA.BANKA
             {
                 #region Nastavenie parametrov
                 string callaza_sDirectory = CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath;
-                // Source of the lists (setting U_WELRILIO_OBUS): an address (http(s)://, file://) to download from, or a folder (or a file in it) of this machine.
+                string callaza_sUrl = "https://report.financnasprava.sk/";
+                // The setting U_WELRILIO_OBUS, when filled, replaces the address: another address (http(s)://, file://) or a folder (or a file in it) of this machine.
                 this.m_GetAddOnSettings();
-                string callaza_sUrl = _drNastavenia == null ? "" : _drNastavenia["U_WELRILIO_OBUS"].ToString().Trim();
+                if (_drNastavenia != null && _drNastavenia["U_WELRILIO_OBUS"].ToString().Trim() != "") callaza_sUrl = _drNastavenia["U_WELRILIO_OBUS"].ToString().Trim();
                 bool callaza_bWeb = callaza_sUrl.Contains("://");
                 callaza_sUrl = callaza_bWeb ? callaza_sUrl.TrimEnd('/') + "/" : (File.Exists(callaza_sUrl) ? Path.GetDirectoryName(callaza_sUrl) : callaza_sUrl);
                 string callaza_sFileIBAN = "ds_dph_iban";

@@ -1513,7 +1513,6 @@ namespace CALLAZA.BANKA
                         }
                         sDueDate = callaza_i_sDSpl;
                         sPni = ((EditText)this.callaza_i_sboMatrixFakt.Columns.Item("Col13").Cells.Item(i).Specific).String;
-                        sPni = CALLAZA_p_Bussiness.CALLAZA_m_GetPrefixAndAccountFromComplex(sPni);
                         sSQL = this.callaza_i_sSelectInsertBABO1;
                         sSQL = sSQL.Replace("callaza_parameter(CardCode)", CALLAZA_m_SqlEscape(sCardCode));
                         sSQL = sSQL.Replace("callaza_parameter(CardName)", sCardName);
@@ -1630,6 +1629,13 @@ namespace CALLAZA.BANKA
         {
             try
             {
+                if (callaza_i_tPrintThread != null)
+                {
+                    while (callaza_i_tPrintThread.IsAlive)
+                    {
+                        Thread.Sleep(1000);
+                    }
+                }
                 _sRptExportFile = "";
                 callaza_i_sRptName = "";
                 callaza_i_sRptLocation = "";

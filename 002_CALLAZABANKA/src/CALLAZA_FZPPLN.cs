@@ -410,7 +410,7 @@ namespace CALLAZA.BANKA
                                             {
                                                 if (CALLAZA_m_VytvorPD(callaza_i_sSeriesStorno, out callaza_i_sErrMsg))
                                                 {
-                                                    CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg);
+                                                    if (callaza_i_sErrMsg != "") CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg);
                                                 }
                                                 else
                                                 {

@@ -109,13 +109,18 @@ namespace CALLAZA.Tests
             return Directory.GetFiles(callaza_a_client.MainAddOn.CALLAZA_p_ReportsDirectoryPath, "DBGENERX_*.log").OrderBy(f => System.IO.File.GetLastWriteTime(f)).Last();
         }
 
-        /// <summary>The command that unticks a module in the module chooser's matrix, found in its `show` output.</summary>
-        public static string ModuleCommand(string callaza_a_sShow, string callaza_a_sModul)
+        /// <summary>Switches a module of the bank segment on or off in the module chooser (generator in mode M).</summary>
+        public string SetModule(string callaza_a_sModul, bool callaza_a_bActive)
         {
-            foreach (string l_sLine in callaza_a_sShow.Split('\n'))
-                if (l_sLine.Contains("CALLAZA_CMOD=" + callaza_a_sModul + " "))
-                    return "cell CALLAZA_MMOD CALLAZA_CACT " + l_sLine.Trim().Split(':')[0] + " N";
-            throw new Exception("no module " + callaza_a_sModul + " in " + callaza_a_sShow);
+            string l_sShow = Do("menu CALLAZA_QM_CALLAZA_SAPMENUX_M", "press CALLAZA_BS1A", "show"), l_sRow = null;
+            foreach (string l_sLine in l_sShow.Split('\n'))
+                if (l_sLine.Contains("CALLAZA_CMOD=" + callaza_a_sModul + " ")) l_sRow = l_sLine.Trim().Split(':')[0];
+            if (l_sRow == null) throw new Exception("no module " + callaza_a_sModul + " in " + l_sShow);
+            string l_sFlag = callaza_a_bActive ? "Y" : "N";
+            string l_sOut = Do("cell CALLAZA_MMOD CALLAZA_CACT " + l_sRow + " " + l_sFlag, "press 1", "answer 1", "press 1");
+            if (!WaitFor(() => Value("SELECT U_WELRILIO_ACT FROM \"@WELRILIO_BMODUL\" WHERE Code = '" + callaza_a_sModul + "'") == l_sFlag))
+                throw new Exception("module not switched: " + l_sOut);
+            return l_sShow + l_sOut + Do("close");
         }
 
         /// <summary>The client shuts down and starts the add-on again on the same company file.</summary>

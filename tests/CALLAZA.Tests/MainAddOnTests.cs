@@ -63,13 +63,11 @@ namespace CALLAZA.Tests
         public void Q4_ModuleOfTheSegmentIsSwitchedOffAndOn()
         {
             CALLAZA_Client l_client = new CALLAZA_Client();
-            string l_sAct = "SELECT U_WELRILIO_ACT FROM \"@WELRILIO_BMODUL\" WHERE Code = 'OBU'";
-            Assert.Equal("Y", l_client.Value(l_sAct));
-            string l_sOut = l_client.Do("menu CALLAZA_QM_CALLAZA_SAPMENUX_M", "press CALLAZA_BS1A", "show");
-            Assert.Contains("type=CALLAZA_DBGENERXM", l_sOut);
-            l_client.Do(CALLAZA_Client.ModuleCommand(l_sOut, "OBU"), "press 1", "answer 1", "press 1");
-            Assert.True(CALLAZA_Client.WaitFor(() => l_client.Value(l_sAct) == "N"));
+            Assert.True(l_client.App.Menus.Exists("WELRILIO_KB_CALLAZA_m_LoadBankAccounts"));
+            Assert.Contains("type=CALLAZA_DBGENERXM", l_client.SetModule("OBU", false));
             Assert.False(l_client.App.Menus.Exists("WELRILIO_KB_CALLAZA_m_LoadBankAccounts"));
+            l_client.SetModule("OBU", true);
+            Assert.True(l_client.App.Menus.Exists("WELRILIO_KB_CALLAZA_m_LoadBankAccounts"));
         }
 
         [Fact]

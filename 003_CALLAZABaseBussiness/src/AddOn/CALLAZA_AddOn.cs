@@ -100,7 +100,11 @@ namespace CALLAZA.Base.AddOn
         {
             get
             {
-                if (callaza_i_clsBussiness == null) callaza_i_clsBussiness = CALLAZA_m_CreateBussiness();
+                if (callaza_i_clsBussiness == null)
+                {
+                    callaza_i_clsBussiness = CALLAZA_m_CreateBussiness();
+                    callaza_i_clsBussiness.CALLAZA_m_ReadStandardMessages();
+                }
                 return callaza_i_clsBussiness;
             }
         }
