@@ -72,7 +72,7 @@ namespace CALLAZA.BANKA
         /// </summary>
         protected override void CALLAZA_m_FORM_CLOSE_BeforeActionFALSE(ref ItemEvent pVal, out bool BubbleEvent)
         {
-            callaza_i_clsFVPLN.CALLAZA_p_ActiveFZPOB = true;
+            callaza_i_clsFVPLN.CALLAZA_p_ActiveFZPOB = true; Console.WriteLine("DBG close " + ((Hashtable)callaza_i_clsFVPLN.CALLAZA_p_FParamsFZPOB["DATA"]).Count);
             base.CALLAZA_m_FORM_CLOSE_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
 

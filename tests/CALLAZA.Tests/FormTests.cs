@@ -17,6 +17,7 @@ namespace CALLAZA.Tests
         [Fact]
         public void BankSettings_EstablishTheirRowOnOpening_AndDropItWhenClosedUnsaved()
         {
+            callaza_i_client.Do("sql DELETE FROM \"@WELRILIO_BNAS\"");
             Assert.Contains("CALLAZA_ECode = 00000001", callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FDNAS", "show"));
             Assert.Equal("1", callaza_i_client.Value("SELECT COUNT(*) FROM \"@WELRILIO_BNAS\""));
             callaza_i_client.Do("close");
@@ -50,7 +51,7 @@ namespace CALLAZA.Tests
             CALLAZA.BANKA.CALLAZA_AddOn l_clsBank = (CALLAZA.BANKA.CALLAZA_AddOn)callaza_i_client.MainAddOn.CALLAZA_p_Segments["KB"][0].CALLAZA_p_Class;
             CALLAZA_Form l_clsForm = l_clsBank.CALLAZA_p_FormsCollection.Values.Cast<CALLAZA_Form>().Single(f => f.CALLAZA_p_FormName == "CALLAZA_FDNAS");
             l_clsForm.CALLAZA_p_Items["CALLAZA_EZDS"].CALLAZA_p_MandatoryErrMsg = "Days added to due date:";
-            string l_sOut = callaza_i_client.Do("set CALLAZA_EAVI 7", "press 1", "show");
+            string l_sOut = callaza_i_client.Do("set CALLAZA_EZDS", "set CALLAZA_EAVI 7", "press 1", "show");
             Assert.Contains("MSG: Fill in: Days added to due date:", l_sOut);
             Assert.Contains("mode=fm_UPDATE_MODE", l_sOut);
             Assert.Equal("0", Bank("U_WELRILIO_AVI"));
