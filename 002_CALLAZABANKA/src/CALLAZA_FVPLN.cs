@@ -455,7 +455,7 @@ namespace CALLAZA.BANKA
                     #endregion
                 }
                 else if (_bActiveFZPOB)
-                {Console.WriteLine("DBG FZPOB branch");
+                {
                     _bActiveFZPOB = false;
 
                     #region POBOCKY
@@ -490,9 +490,9 @@ namespace CALLAZA.BANKA
                     #endregion
                 }
             }
-            catch (Exception exDbg)
-            { Console.WriteLine("DBG " + exDbg); }
-Console.WriteLine("DBG activate " + _bActiveFZPOB + callaza_i_bActiveFDPLN + _bActiveFZPP + _bActiveFZCB);
+            catch
+            { }
+
             base.CALLAZA_m_FORM_ACTIVATE_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
 

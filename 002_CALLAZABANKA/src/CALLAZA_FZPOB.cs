@@ -56,7 +56,6 @@ namespace CALLAZA.BANKA
                     {
                         if (l_clsMatrix.CALLAZA_m_GetCellValue("Col0", i) == "Y") l_htData[l_clsMatrix.CALLAZA_m_GetCellValue("Kod", i)] = l_clsMatrix.CALLAZA_m_GetCellValue("Popis", i);
                     }
-                    callaza_i_clsFVPLN.CALLAZA_p_ActiveFZCB = true;
                     CALLAZA_p_SboForm.Close();
                 }
             }
@@ -72,7 +71,7 @@ namespace CALLAZA.BANKA
         /// </summary>
         protected override void CALLAZA_m_FORM_CLOSE_BeforeActionFALSE(ref ItemEvent pVal, out bool BubbleEvent)
         {
-            callaza_i_clsFVPLN.CALLAZA_p_ActiveFZPOB = true; Console.WriteLine("DBG close " + ((Hashtable)callaza_i_clsFVPLN.CALLAZA_p_FParamsFZPOB["DATA"]).Count);
+            callaza_i_clsFVPLN.CALLAZA_p_ActiveFZPOB = true;
             base.CALLAZA_m_FORM_CLOSE_BeforeActionFALSE(ref pVal, out BubbleEvent);
         }
 

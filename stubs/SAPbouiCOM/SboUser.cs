@@ -8,6 +8,8 @@ namespace SAPbouiCOM
     internal class SboUser
     {
         private readonly ApplicationClass callaza_i_app;
+        private SboEvent callaza_i_rightClickAfter;
+        private SboItem callaza_i_invalid;   // an edit field whose value its form refused: the client keeps the user there   // the after-event of a right-click comes when its context menu closes
         internal SboUser(ApplicationClass app) { callaza_i_app = app; }
 
         internal void Run(string line)
@@ -17,9 +19,15 @@ namespace SAPbouiCOM
             string[] w = t.Split(new[] { ' ' }, 2);
             string rest = w.Length > 1 ? w[1].Trim() : "";
             string[] a;
+            SboEvent l_rightClickAfter = callaza_i_rightClickAfter;
+            callaza_i_rightClickAfter = null;
+            if (l_rightClickAfter != null && w[0] != "menu") callaza_i_app.FireRightClick(l_rightClickAfter);
             switch (w[0])
             {
-                case "menu": callaza_i_app.ActivateMenuItem(rest); break;
+                case "menu":
+                    try { callaza_i_app.ActivateMenuItem(rest); }
+                    finally { if (l_rightClickAfter != null) callaza_i_app.FireRightClick(l_rightClickAfter); }
+                    break;
                 case "form": Switch(rest); break;
                 case "set": a = Args(rest, 2); Set(Usable(Item(a[0])), a[1]); break;
                 case "cell": a = Args(rest, 4); Cell(a[0], a[1], Row(a[2]), a[3]); break;
@@ -105,7 +113,9 @@ namespace SAPbouiCOM
             bool changed = c.Raw != text;
             c.Raw = text;
             if (changed) Touch(i);
+            callaza_i_invalid = null;
             if (Pair(i, BoEventTypes.et_VALIDATE, null, col, row, changed)) Pair(i, BoEventTypes.et_LOST_FOCUS, null, col, row, changed);
+            else if (col == "") callaza_i_invalid = i;
         }
         private void Combo(SboItem i, SboControl c, string text, string col, int row)
         {
@@ -116,6 +126,11 @@ namespace SAPbouiCOM
         private void Press(SboItem i)
         {
             BoFormMode mode = i.Form.Mode;
+            if (callaza_i_invalid != null && callaza_i_invalid.Form == i.Form && callaza_i_invalid != i)
+            {
+                if (!callaza_i_app.Fire(Ev(callaza_i_invalid, BoEventTypes.et_VALIDATE, true, "", -1, true))) return;
+                callaza_i_invalid = null;
+            }
             if (!Pair(i, BoEventTypes.et_CLICK, null)) return;
             if (!Pair(i, BoEventTypes.et_ITEM_PRESSED, () =>
             {
@@ -199,7 +214,7 @@ namespace SAPbouiCOM
                 return;
             }
             SboEvent e = Ev(i, BoEventTypes.et_RIGHT_CLICK, true, col, row, false);
-            if (callaza_i_app.FireRightClick(e)) callaza_i_app.FireRightClick(Ev(i, BoEventTypes.et_RIGHT_CLICK, false, col, row, false));
+            if (callaza_i_app.FireRightClick(e)) callaza_i_rightClickAfter = Ev(i, BoEventTypes.et_RIGHT_CLICK, false, col, row, false);
         }
         private void Cfl(SboItem i, string value)
         {
