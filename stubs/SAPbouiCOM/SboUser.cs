@@ -172,8 +172,9 @@ namespace SAPbouiCOM
                 case BoFormItemTypes.it_COMBO_BOX: Combo(i, cell, text, col, row); break;
                 case BoFormItemTypes.it_CHECK_BOX:
                     bool want = Yes(text, c.Def);
-                    if (want != cell.Checked && Pair(i, BoEventTypes.et_CLICK, null, col, row))
-                        Pair(i, BoEventTypes.et_ITEM_PRESSED, () => { cell.Checked = want; return Touch(i); }, col, row);
+                    // a check box cell has its new value by the after-click
+                    if (want != cell.Checked && Pair(i, BoEventTypes.et_CLICK, () => { cell.Checked = want; return Touch(i); }, col, row))
+                        Pair(i, BoEventTypes.et_ITEM_PRESSED, null, col, row, true);
                     break;
                 default: Type(i, cell, text, col, row); break;
             }

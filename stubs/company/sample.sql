@@ -10,7 +10,7 @@ INSERT INTO USR6 VALUES ('manager', 1);
 INSERT INTO OPRJ VALUES ('P001', 'Projekt Sever', 'Y');
 INSERT INTO ODIM VALUES (1, 'Dim1', 'Stredisko', 'Y');
 INSERT INTO OACT VALUES ('221000', 'Bankový účet EUR', '221000', 'EUR', 'Y', 'N'), ('321000', 'Dodávatelia', '321000', '##', 'Y', 'Y'), ('311000', 'Odberatelia', '311000', '##', 'Y', 'Y');
-INSERT INTO OCRG VALUES (101, 'Dodávatelia tuzemskí', 'S'), (102, 'Odberatelia', 'C');
+INSERT INTO OCRG VALUES (101, 'Dodávatelia tuzemskí', 'S'), (102, 'Odberatelia', 'C'), (103, 'Dodávatelia zahraniční', 'S');
 INSERT INTO ODSC VALUES (1, '1100', 'Tatra banka, a.s.', 'SK', 'TATRSKBX'), (2, '0900', 'Slovenská sporiteľňa, a.s.', 'SK', 'GIBASKBX'), (3, '0800', 'Česká spořitelna, a.s.', 'CZ', 'GIBACZPX'), (4, '8180', 'Štátna pokladnica', 'SK', 'SPSRSKBA');
 INSERT INTO DSC1 VALUES (1, '1100', 'SK', '2620012345', 'Bratislava', 'Vzorová firma s.r.o.', 'SK3111000000002620012345', 'TATRSKBX', '221000', 'Hodžovo nám. 3', 'Bratislava', '81106');
 INSERT INTO OPYM VALUES ('PRIKAZ', 'Platobný príkaz SEPA', 'O', 'Y', '1100', 'SK', '2620012345', '221000', 'EUR', 'Y'),
@@ -20,8 +20,8 @@ INSERT INTO OCRD VALUES
  ('D0001', 'Alfa stavby s.r.o.', 'S', 101, 'EUR', 'fakturacia@alfa.sk', '+421 2 111 111', 'SK2021000001', '', '46000001', 'Mlynská 5', '04001', 'Košice', 'SK', 'Peter Alfa', 'PRIKAZ', '321000', 'P001', '0900', 'SK', '0012345678', 'SK6809000000000012345678', 'GIBASKBX', '', 'Y', 'N'),
  ('D0002', 'Beta servis a.s.', 'S', 101, 'EUR', 'uctovnictvo@beta.sk', '', 'SK2021000002', '', '46000002', 'Dlhá 10', '94901', 'Nitra', 'SK', 'Eva Beta', 'PRIKAZ', '321000', '', '1100', 'SK', '2629876543', 'SK4711000000002629876543', 'TATRSKBX', '', 'Y', 'N'),
  ('D0003', 'Gama obchod s.r.o.', 'S', 101, 'EUR', 'gama@gama.sk', '', 'SK2021000003', '', '46000003', 'Krátka 2', '01001', 'Žilina', 'SK', '', 'PRIKAZ', '321000', '', '0900', 'SK', '0098765432', 'SK2409000000000098765432', 'GIBASKBX', '', 'Y', 'N'),
- ('D0004', 'Delta CZ s.r.o.', 'S', 101, 'CZK', 'delta@delta.cz', '', 'CZ12345678', '', '12345678', 'Národní 1', '11000', 'Praha', 'CZ', '', 'PRIKAZ_Z', '321000', '', '0800', 'CZ', '1234567890', 'CZ6508000000001234567890', 'GIBACZPX', '', 'Y', 'N'),
- ('D0005', 'Epsilon GmbH', 'S', 101, 'EUR', 'office@epsilon.de', '', 'DE123456789', '', '', 'Hauptstraße 7', '80331', 'München', 'DE', '', 'PRIKAZ_Z', '321000', '', '70050000', 'DE', '0001234567', 'DE89370400440532013000', 'COBADEFFXXX', '', 'Y', 'N'),
+ ('D0004', 'Delta CZ s.r.o.', 'S', 103, 'CZK', 'delta@delta.cz', '', 'CZ12345678', '', '12345678', 'Národní 1', '11000', 'Praha', 'CZ', '', 'PRIKAZ_Z', '321000', '', '0800', 'CZ', '1234567890', 'CZ6508000000001234567890', 'GIBACZPX', '', 'Y', 'N'),
+ ('D0005', 'Epsilon GmbH', 'S', 103, 'EUR', 'office@epsilon.de', '', 'DE123456789', '', '', 'Hauptstraße 7', '80331', 'München', 'DE', '', 'PRIKAZ_Z', '321000', '', '70050000', 'DE', '0001234567', 'DE89370400440532013000', 'COBADEFFXXX', '', 'Y', 'N'),
  ('O0001', 'Zeta odberateľ s.r.o.', 'C', 102, 'EUR', 'zeta@zeta.sk', '', 'SK2021000011', '', '46000011', 'Nová 3', '97401', 'Banská Bystrica', 'SK', '', 'INKASO', '311000', '', '1100', 'SK', '2621111111', 'SK9011000000002621111111', 'TATRSKBX', '', 'Y', 'N'),
  ('O0002', 'Éta klient a.s.', 'C', 102, 'EUR', 'eta@eta.sk', '', 'SK2021000012', '', '46000012', 'Stará 8', '08001', 'Prešov', 'SK', '', 'INKASO', '311000', '', '0900', 'SK', '0011112222', 'SK1509000000000011112222', 'GIBASKBX', '', 'Y', 'N');
 INSERT INTO OCPR VALUES (1, 'D0001', 'Peter Alfa', 'Peter', 'Alfa', 'peter@alfa.sk', '+421 905 000 001', 'Y'), (2, 'D0002', 'Eva Beta', 'Eva', 'Beta', 'eva@beta.sk', '', 'Y');
