@@ -65,6 +65,23 @@ namespace CALLAZA.Tests
         }
 
         [Fact]
+        public void B5_AdvicesAreExportedPerPartnerAndMailedWithTheirAttachment()
+        {
+            Method("S01");
+            CALLAZA.BANKA.CALLAZA_AddOn l_clsBank = (CALLAZA.BANKA.CALLAZA_AddOn)callaza_i_client.MainAddOn.CALLAZA_p_Segments["KB"][0].CALLAZA_p_Class;
+            foreach (string l_sOld in Directory.GetFiles(l_clsBank.CALLAZA_p_ReportsDirectoryPath, "PlatAvizo_*")) File.Delete(l_sOld);
+            callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FDNAS", "press CALLAZA_HTAS", "press 1", "close");
+            callaza_i_client.Do("sql UPDATE OPCH SET NumAtCard = '2026077' WHERE DocNum = 260002", "sql UPDATE ODPO SET NumAtCard = '2026003' WHERE DocNum = 260201",
+                "menu WELRILIO_KB_CALLAZA_FVPLN", "set CALLAZA_CMet PRIKAZ", "set CALLAZA_EDatDo 20270131", "set CALLAZA_EDSpl " + DateTime.Today.ToString("yyyyMMdd"),
+                "press CALLAZA_HGrp", "press CALLAZA_HPA");
+            string l_sOut = callaza_i_client.Do("press 3", "press 5", "answer 1", "answer 1", "press 3");
+            string l_sAdvice = "SELECT T2.FileName FROM MSG_OUTBOX T0 INNER JOIN MSG_RECIPIENTS T1 ON T1.Code = T0.Code INNER JOIN ATC1 T2 ON T2.AbsEntry = T0.Attachment "
+                + "WHERE T1.UserCode = 'D0002' AND T1.SendEmail = 'Y' AND T1.EmailAddress = 'eva@beta.sk'";
+            Assert.True(CALLAZA_Client.WaitFor(() => callaza_i_client.Value(l_sAdvice) != ""), l_sOut);
+            Assert.Single(Directory.GetFiles(l_clsBank.CALLAZA_p_ReportsDirectoryPath, callaza_i_client.Value(l_sAdvice) + ".pdf"));
+        }
+
+        [Fact]
         public void B5_MethodWithoutAnOutputFolderIsRefusedAndNothingIsMarked()
         {
             Method("S01");
