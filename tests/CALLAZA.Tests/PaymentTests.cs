@@ -124,6 +124,8 @@ namespace CALLAZA.Tests
             Presets();
             callaza_i_client.Do("cell CALLAZA_MFAKT Col14 1 Y", "cell CALLAZA_MFAKT Col14 2 Y", "answer 1", "press 3", "close");
             Assert.Equal("360", callaza_i_client.Value("SELECT U_WELRILIO_BAmP FROM OPCH WHERE DocNum = 260002"));
+            Assert.DoesNotContain("FA-260002", callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FVPLN", "set CALLAZA_CMet PRIKAZ", "set CALLAZA_EDatDo 20270131",
+                "set CALLAZA_EDSpl " + DateTime.Today.ToString("yyyyMMdd"), "press 3", "show", "close", "close"));
             string l_sList = callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FVPPLN", "press 3", "show");
             Assert.Contains("rows=2", l_sList);
             Assert.Contains("MSG: Select a batch first (click its row).", callaza_i_client.Do("press CALLAZA_BS"));
