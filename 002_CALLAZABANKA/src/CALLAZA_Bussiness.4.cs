@@ -279,8 +279,12 @@ namespace CALLAZA.BANKA
                 #endregion
 
                 #region Zatvorit formular a odblokovat
-                // The last item's thread is not waited for here. If it is still running when
-                // finally runs, it is aborted there.
+                // The last item's thread is waited for like the others, so every item is handed
+                // over while the document is locked and the progress form is open.
+                while (this.callaza_i_tFHIVThread != null && this.callaza_i_tFHIVThread.IsAlive)
+                {
+                    Thread.Sleep(100);
+                }
                 this.progressForm.CALLAZA_p_SboForm.Close();
                 this.CALLAZA_m_BlokujFaktor(callaza_a_sboForm, callaza_a_sDocEntry, false);
                 #endregion
@@ -890,11 +894,9 @@ namespace CALLAZA.BANKA
                 #region Nastavenie parametrov
                 string callaza_sDirectory = CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath;
                 string callaza_sUrl = "https://report.financnasprava.sk/";
-                // The setting U_WELRILIO_OBUS, when filled, replaces the address: another address (http(s)://, file://) or a folder (or a file in it) of this machine.
+                // The setting U_WELRILIO_OBUS, when filled, replaces the address (an http(s):// or file:// address ending in "/").
                 this.m_GetAddOnSettings();
                 if (_drNastavenia != null && _drNastavenia["U_WELRILIO_OBUS"].ToString().Trim() != "") callaza_sUrl = _drNastavenia["U_WELRILIO_OBUS"].ToString().Trim();
-                bool callaza_bWeb = callaza_sUrl.Contains("://");
-                callaza_sUrl = callaza_bWeb ? callaza_sUrl.TrimEnd('/') + "/" : (File.Exists(callaza_sUrl) ? Path.GetDirectoryName(callaza_sUrl) : callaza_sUrl);
                 string callaza_sFileIBAN = "ds_dph_iban";
                 string callaza_sFileOUD = "ds_dph_oud";
                 string callaza_sDate = DateTime.Now.ToString("yyyyMMdd");
@@ -909,16 +911,14 @@ namespace CALLAZA.BANKA
 
                 // The zip name carries today's date as yyyyMMdd, so each list is downloaded at
                 // most once a day. A zip already present for today is reused without downloading.
-                if (!callaza_bWeb || !File.Exists(callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip"))
+                if (!File.Exists(callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip"))
                 {
-                    if (callaza_bWeb) callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileIBAN + ".zip", callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip");
-                    else File.Copy(Path.Combine(callaza_sUrl, callaza_sFileIBAN + ".zip"), callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip", true);
+                    callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileIBAN + ".zip", callaza_sDirectory + callaza_sFileIBAN + callaza_sDate + ".zip");
                 }
 
-                if (!callaza_bWeb || !File.Exists(callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip"))
+                if (!File.Exists(callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip"))
                 {
-                    if (callaza_bWeb) callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileOUD + ".zip", callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip");
-                    else File.Copy(Path.Combine(callaza_sUrl, callaza_sFileOUD + ".zip"), callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip", true);
+                    callaza_wcClient.DownloadFile(callaza_sUrl + callaza_sFileOUD + ".zip", callaza_sDirectory + callaza_sFileOUD + callaza_sDate + ".zip");
                 }
 
                 callaza_wcClient.Dispose();

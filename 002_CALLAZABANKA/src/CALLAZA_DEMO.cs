@@ -72,6 +72,7 @@ namespace CALLAZA.BANKA
                         case "CALLAZA.BANKA.CALLAZA_FDPLN":
                         case "CALLAZA.BANKA.CALLAZA_FDPZP":
                         case "CALLAZA.BANKA.CALLAZA_FZPPLN":
+                        case "CALLAZA.BANKA.CALLAZA_FDPPL":
                             sSql = callaza_a_clsBussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_DEMO.callaza_i_clsParentForm.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceDirectoryPath + "CALLAZA_DEMO" + CALLAZA_DEMO.callaza_i_clsParentForm.CALLAZA_p_AddOn.CALLAZA_p_SqlSourceExtension, 1);
                             break;
                         case "CALLAZA.BANKA.CALLAZA_SAPFORM":

@@ -16,7 +16,7 @@ namespace SAPbobsCOM
     }
 
     /// <summary>
-    /// Token based translation of the project's T-SQL: N'…', [x], "x", dbo., ISNULL, CONVERT, CAST, DATEADD, GETDATE, "+",
+    /// Token based translation of the project's T-SQL: N'…', [x], "x", dbo., ISNULL, CONVERT, CAST, DATEADD, DATEDIFF(DAY, …), GETDATE, "+",
     /// SUBSTRING, LEN, TOP n, batches (";" and GO), EXEC name args / EXEC('text'), CREATE/ALTER/DROP PROCEDURE (kept in
     /// CALLAZA_SP_CATALOG), sysobjects/OBJECT_ID/OBJECTPROPERTY, SET options (ignored). Dates are text 'yyyyMMdd[ HH:mm:ss]';
     /// a literal 'yyyy-MM-dd[ HH:mm[:ss]]' is turned into that form.
@@ -145,6 +145,7 @@ namespace SAPbobsCOM
                     r = "TSQL_CONVERT('" + Render(g.Sub.Skip(k + 1)).Trim().ToUpperInvariant() + "', " + Render(g.Sub.Take(k)) + ")";
                 }
                 else if (name == "DATEADD" && a.Count == 3) r = "TSQL_DATEADD('" + Render(a[0]).Trim().ToUpperInvariant() + "', " + Render(a[1]) + ", " + Render(a[2]) + ")";
+                else if (name == "DATEDIFF" && a.Count == 3 && Render(a[0]).Trim().ToUpperInvariant() == "DAY") r = "TSQL_DATEDIFF(" + Render(a[1]) + ", " + Render(a[2]) + ")";
                 else if (name == "OBJECT_ID") r = "(SELECT so_.id FROM sysobjects so_ WHERE lower(so_.name) = lower(TSQL_OBJNAME(" + Render(a[0]) + ")))";
                 else if (name == "OBJECTPROPERTY" && a.Count == 2) r = "TSQL_OBJPROP(" + Render(a[0]) + ", " + Render(a[1]) + ")";
                 if (r != null) { l[i] = new Tok(8, r); l.RemoveRange(i + 1, gi - i); }
@@ -340,7 +341,7 @@ namespace SAPbobsCOM
 
         internal static void Register()
         {
-            foreach (Type t in new[] { typeof(FnAdd), typeof(FnConvert2), typeof(FnConvert3), typeof(FnDateAdd), typeof(FnGetDate), typeof(FnObjName), typeof(FnObjProp) })
+            foreach (Type t in new[] { typeof(FnAdd), typeof(FnConvert2), typeof(FnConvert3), typeof(FnDateAdd), typeof(FnDateDiff), typeof(FnGetDate), typeof(FnObjName), typeof(FnObjProp) })
                 SqliteFunction.RegisterFunction(t);
         }
 
@@ -419,6 +420,16 @@ namespace SAPbobsCOM
                 string p = (string)a[0];
                 d = p == "DAY" || p == "DD" || p == "D" ? d.AddDays(n) : p == "MONTH" || p == "MM" || p == "M" ? d.AddMonths((int)n) : p == "YEAR" || p == "YYYY" || p == "YY" ? d.AddYears((int)n) : d;
                 return DateText(d);
+            }
+        }
+
+        [SqliteFunction(Name = "TSQL_DATEDIFF", Arguments = 2, FuncType = FunctionType.Scalar)]
+        private class FnDateDiff : SqliteFunction
+        {
+            public override object Invoke(object[] a)
+            {
+                DateTime d1, d2;
+                return ParseDate(a[0], out d1) && ParseDate(a[1], out d2) ? (object)(long)(d2.Date - d1.Date).TotalDays : null;
             }
         }
 

@@ -6,7 +6,9 @@ namespace SAPbouiCOM
         internal SboUserDataSource(string uid, BoDataType type) { UID = uid; DataType = type; }
         public string UID { get; private set; }
         public BoDataType DataType { get; private set; }
-        public string ValueEx { get; set; } = "";
+        private string callaza_i_sValue = "";
+        // a whole-number source keeps the number, without the leading zeros of a text
+        public string ValueEx { get { return callaza_i_sValue; } set { long n; callaza_i_sValue = DataType == BoDataType.dt_LONG_NUMBER && long.TryParse(value, out n) ? n.ToString() : value; } }
         public string Value { get { return ValueEx; } set { ValueEx = value ?? ""; } }
     }
 }

@@ -39,7 +39,8 @@ namespace CALLAZA.Tests
             CALLAZA_Client l_client = new CALLAZA_Client();
             string l_sDir = Path.Combine(Path.GetTempPath(), "callaza_lists_" + System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(l_sDir);
-            l_client.Do("menu WELRILIO_KB_CALLAZA_FDNAS", "set CALLAZA_EOBUS " + l_sDir, "press 1", "close");
+            l_client.Do("menu WELRILIO_KB_CALLAZA_FDNAS", "set CALLAZA_EOBUS file://" + l_sDir + "/", "press 1", "close");
+            Fresh(l_client);
             TextWriter l_twOut = System.Console.Out;
             StringWriter l_sw = new StringWriter();
             System.Console.SetOut(TextWriter.Synchronized(l_sw));
@@ -58,8 +59,20 @@ namespace CALLAZA.Tests
             l_client.Do("answer 1", "answer 1", "menu WELRILIO_KB_CALLAZA_m_LoadBankAccounts");
             Assert.True(CALLAZA_Client.WaitFor(() => l_client.Value("SELECT COUNT(*) FROM OCRB WHERE CardCode = 'D0003' AND BankCode = '8180'") == "1"), l_client.Value("SELECT GROUP_CONCAT(CardCode || ':' || BankCode || ':' || IFNULL(U_CALLAZA_OVER, '')) FROM OCRB"));
             Assert.Equal("Y", l_client.Value("SELECT U_CALLAZA_OVER FROM OCRB WHERE CardCode = 'D0001'"));
-            Assert.NotEqual("Y", l_client.Value("SELECT IFNULL(U_CALLAZA_OVER, '') FROM OCRB WHERE CardCode = 'D0002'"));
+            Assert.Equal("N", l_client.Value("SELECT U_CALLAZA_OVER FROM OCRB WHERE CardCode = 'D0002'"));
             Assert.True(CALLAZA_Client.WaitFor(() => Directory.GetFiles(Bank(l_client).CALLAZA_p_ReportsDirectoryPath, "HOBU_*.txt").Length > 0));
+
+            // new lists the same day, without the first supplier
+            Fresh(l_client);
+            List(l_sDir, "ds_dph_iban", "ZoznamPlatitDPHIBAN", "<ITEM><IC_DPH>SK2021000002</IC_DPH><IBAN>SK1111000000001111111111</IBAN></ITEM>");
+            l_client.Do("answer 1", "answer 1", "menu WELRILIO_KB_CALLAZA_m_LoadBankAccounts");
+            Assert.True(CALLAZA_Client.WaitFor(() => l_client.Value("SELECT U_CALLAZA_OVER FROM OCRB WHERE CardCode = 'D0001'") == "N"));
+        }
+
+        /// <summary>Removes the lists downloaded today, so the next load reads them anew.</summary>
+        private static void Fresh(CALLAZA_Client callaza_a_client)
+        {
+            foreach (string l_sFile in Directory.GetFiles(Bank(callaza_a_client).CALLAZA_p_ReportsDirectoryPath, "ds_dph_*" + System.DateTime.Now.ToString("yyyyMMdd") + ".zip")) File.Delete(l_sFile);
         }
 
         private static void List(string callaza_a_sDir, string callaza_a_sName, string callaza_a_sRoot, string callaza_a_sItems)
@@ -69,6 +82,7 @@ namespace CALLAZA.Tests
                 + "<xs:element name=\"ICO\" type=\"xs:string\" minOccurs=\"0\"/><xs:element name=\"NAZOV_SUBJEKTU\" type=\"xs:string\" minOccurs=\"0\"/><xs:element name=\"IBAN\" type=\"xs:string\"/></xs:sequence></xs:complexType></xs:element></xs:sequence>"
                 + "<xs:attribute name=\"DatumAktualizacieZoznamu\" type=\"xs:string\"/></xs:complexType></xs:element></xs:schema>";
             string l_sXml = "<?xml version=\"1.0\"?><" + callaza_a_sRoot + " DatumAktualizacieZoznamu=\"" + System.DateTime.Now.ToString("ddMMyyyy") + "\">" + callaza_a_sItems + "</" + callaza_a_sRoot + ">";
+            File.Delete(Path.Combine(callaza_a_sDir, callaza_a_sName + ".zip"));
             using (ZipArchive l_zip = ZipFile.Open(Path.Combine(callaza_a_sDir, callaza_a_sName + ".zip"), ZipArchiveMode.Create))
             {
                 using (StreamWriter l_sw = new StreamWriter(l_zip.CreateEntry(callaza_a_sName + ".xml").Open())) l_sw.Write(l_sXml);
@@ -83,14 +97,20 @@ namespace CALLAZA.Tests
             string l_sXml = "<Application><forms><action type=\"add\"><form FormType=\"CALLAZA_FDFAKT\" uid=\"FAKT_1\" title=\"Factoring\" visible=\"1\" width=\"300\" height=\"200\">"
                 + "<items><action type=\"add\"><item uid=\"CALLAZA_EBLK\" type=\"16\" left=\"5\" top=\"5\" width=\"50\" height=\"15\" visible=\"1\" enabled=\"1\"><specific/></item></action></items></form></action></forms></Application>";
             l_client.App.LoadBatchActions(ref l_sXml);
-            int l_iActivated = 0;
-            l_client.App.MenuEvent += (ref SAPbouiCOM.MenuEvent pVal, out bool BubbleEvent) => { BubbleEvent = true; if (pVal.MenuUID == "9459" && pVal.BeforeAction) l_iActivated++; };
+            List<string> l_lsHanded = new List<string>();
+            l_client.App.MenuEvent += (ref SAPbouiCOM.MenuEvent pVal, out bool BubbleEvent) =>
+            {
+                BubbleEvent = true;
+                if (pVal.MenuUID == "9459" && pVal.BeforeAction)
+                    l_lsHanded.Add(((SAPbouiCOM.EditText)l_client.App.Forms.ActiveForm.Items.Item("CALLAZA_EPB").Specific).Value + " "
+                        + l_client.Value("SELECT U_WELRILIO_BLK FROM \"@WELRILIO_BBLK\" WHERE Code = '77'"));
+            };
             Dictionary<string, CALLAZA_s_FHIV> l_dctItems = new Dictionary<string, CALLAZA_s_FHIV>();
             for (int l_i = 1; l_i <= 3; l_i++)
                 l_dctItems.Add(l_i.ToString(), new CALLAZA_s_FHIV { OdberCC = "O0001", BaseType = "13", Typ = "F", BaseRef = l_i.ToString(), BaseEntr = l_i.ToString(), Celkom = 100, Mena = "EUR", TransId = l_i.ToString(), Date = "20261218" });
             l_client.App.Execute("answer 1");
             Bank(l_client).CALLAZA_p_Bussiness.CALLAZA_m_BulkInternalReconciliations("77", "F-77", l_dctItems, l_client.App.Forms.Item("FAKT_1"));
-            Assert.Equal(3, l_iActivated);
+            Assert.Equal("1/3 Y|2/3 Y|3/3 Y", string.Join("|", l_lsHanded));
             Assert.Equal("N", l_client.Value("SELECT U_WELRILIO_BLK FROM \"@WELRILIO_BBLK\" WHERE Code = '77'"));
         }
     }

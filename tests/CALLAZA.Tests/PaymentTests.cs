@@ -120,7 +120,8 @@ namespace CALLAZA.Tests
         {
             Method("S01");
             callaza_i_client.Do("sql INSERT INTO \"@WELRILIO_BABO1\" (Code, Name, U_WELRILIO_Series, U_WELRILIO_Finished, U_WELRILIO_PayMethCod, U_WELRILIO_DocCur, U_WELRILIO_Amount) "
-                + "VALUES ('90', '90', 90, 1, 'PRIKAZ', 'EUR', 10)");
+                + "VALUES ('90', '90', 90, 1, 'PRIKAZ', 'EUR', 10)",
+                "sql INSERT INTO \"@WELRILIO_BPPL1\" (Code, LineId, U_WELRILIO_DueDate, U_WELRILIO_Amount, U_WELRILIO_DocNum, U_WELRILIO_VarSym, U_WELRILIO_ConsSym) VALUES ('1', 3, '20261221', 100, '260002', '260002', '0308')");
             Presets();
             callaza_i_client.Do("cell CALLAZA_MFAKT Col14 1 Y", "cell CALLAZA_MFAKT Col14 2 Y", "answer 1", "press 3", "close");
             Assert.Equal("360", callaza_i_client.Value("SELECT U_WELRILIO_BAmP FROM OPCH WHERE DocNum = 260002"));
@@ -147,20 +148,24 @@ namespace CALLAZA.Tests
             string l_sOut = callaza_i_client.Do("answer 1", "answer 1", "press CALLAZA_BS");
             Assert.Contains("MSG: Do you really want to cancel the batch?", l_sOut);
             Assert.Contains("Create a new preliminary batch with the same payments?", l_sOut);
-            Assert.Equal("9:1-1,260002", callaza_i_client.Value("SELECT GROUP_CONCAT(DISTINCT U_WELRILIO_Finished) || ':' || GROUP_CONCAT(U_WELRILIO_DocNum) FROM (SELECT * FROM \"@WELRILIO_BABO1\" WHERE U_WELRILIO_Series = 91 ORDER BY U_WELRILIO_DocNum)"));
+            Assert.Equal("9:260002,260002", callaza_i_client.Value("SELECT GROUP_CONCAT(DISTINCT U_WELRILIO_Finished) || ':' || GROUP_CONCAT(U_WELRILIO_DocNum) FROM (SELECT * FROM \"@WELRILIO_BABO1\" WHERE U_WELRILIO_Series = 91 ORDER BY U_WELRILIO_DocNum)"));
             Assert.Equal("0", callaza_i_client.Value("SELECT U_WELRILIO_BAmP FROM OPCH WHERE DocNum = 260002"));
-            Assert.Equal("8:1-1,260002", callaza_i_client.Value("SELECT GROUP_CONCAT(DISTINCT U_WELRILIO_Finished) || ':' || GROUP_CONCAT(U_WELRILIO_DocNum) FROM (SELECT * FROM \"@WELRILIO_BABO1\" WHERE U_WELRILIO_Series = 92 ORDER BY U_WELRILIO_DocNum)"));
+            Assert.Equal("8:260002,260002", callaza_i_client.Value("SELECT GROUP_CONCAT(DISTINCT U_WELRILIO_Finished) || ':' || GROUP_CONCAT(U_WELRILIO_DocNum) FROM (SELECT * FROM \"@WELRILIO_BABO1\" WHERE U_WELRILIO_Series = 92 ORDER BY U_WELRILIO_DocNum)"));
         }
 
         [Fact]
         public void B9_TrialAllowsTheTwentiethExportedSeriesAndRefusesTheNext()
         {
-            Method("S01");
+            string l_sDir = Method("S01");
             callaza_i_client.Do("sql INSERT INTO \"@WELRILIO_BABO1\" (Code, Name, U_WELRILIO_Series, U_WELRILIO_Finished) VALUES "
                 + string.Join(", ", Enumerable.Range(101, 19).Select(i => "('" + i + "', '" + i + "', " + i + ", 1)")));
             Assert.Contains("was created", Proposal());
             string l_sOut = callaza_i_client.Do("press 3", "press 5", "answer 1", "press 3");
             Assert.Contains("MSG: Trial version: at most 20 payment order series may be exported.", l_sOut);
+            Assert.Equal("20", callaza_i_client.Value("SELECT COUNT(DISTINCT U_WELRILIO_Series) FROM \"@WELRILIO_BABO1\""));
+            Presets();
+            Assert.Contains("MSG: Trial version: at most 20 payment order series may be exported.", callaza_i_client.Do("cell CALLAZA_MFAKT Col14 1 Y", "press 3"));
+            Assert.Single(Directory.GetFiles(l_sDir));
             Assert.Equal("20", callaza_i_client.Value("SELECT COUNT(DISTINCT U_WELRILIO_Series) FROM \"@WELRILIO_BABO1\""));
         }
     }

@@ -78,11 +78,15 @@ namespace CALLAZA.Tests
         public void B4_SortingSavedAsDefaultOrdersTheNextProposal()
         {
             CALLAZA_Client l_client = Criteria();
-            l_client.Do("press 3", "set CALLAZA_CSrt Define New", "cell CALLAZA_M996 Col1 1 Col10", "cell CALLAZA_M996 Col2 1 2", "press CALLAZA_BSave",
-                "set CALLAZA_EName Largest first", "set CALLAZA_HDflt Y", "press 1", "close");
+            // 260002 due 10 days ago, the rest not yet due
+            l_client.Do("sql UPDATE PCH6 SET DueDate = CASE DocEntry WHEN 2 THEN '" + DateTime.Today.AddDays(-10).ToString("yyyyMMdd") + "' ELSE '" + Date + "' END",
+                "sql UPDATE ORPC SET DocDueDate = '" + Date + "'", "sql UPDATE ODPO SET DocDueDate = '" + Date + "'");
+            l_client.Do("press 3", "set CALLAZA_CSrt Define New", "cell CALLAZA_M996 Col1 1 Col9", "cell CALLAZA_M996 Col2 1 2", "cell CALLAZA_M996 Col1 2 Col10",
+                "cell CALLAZA_M996 Col2 2 2", "press CALLAZA_BSave", "set CALLAZA_EName Most overdue, largest first", "set CALLAZA_HDflt Y", "press 1", "close");
             string l_sShow = l_client.Do("set CALLAZA_EDSpl " + Date, "press 3", "show");
-            Assert.Contains("CALLAZA_CSrt = Largest first", l_sShow);
-            Assert.Equal("1200 1200 600 500 360 120", string.Join(" ", Regex.Matches(l_sShow, @"\| Col10=0*(\d+)\.").Cast<Match>().Select(m => m.Groups[1].Value)));
+            Assert.Contains("CALLAZA_CSrt = Most overdue, largest first", l_sShow);
+            Assert.Equal("10 0 0 0 0 0", string.Join(" ", Regex.Matches(l_sShow, @"\| Col9=(\d+) ").Cast<Match>().Select(m => m.Groups[1].Value)));
+            Assert.Equal("360 1200 1200 600 500 120", string.Join(" ", Regex.Matches(l_sShow, @"\| Col10=0*(\d+)\.").Cast<Match>().Select(m => m.Groups[1].Value)));
         }
 
         [Fact]
