@@ -50,21 +50,13 @@ namespace CALLAZA.BANKA
         }
 
         /// <summary>
-        /// The generator's call after a work item's batch actions: statement #100 of the generator form's SQL file, if it has
-        /// one, run for the item's add-on (htTemp["CLASS"]) with the same two prefix parameters.
+        /// The generator's call after a work item's batch actions: hands on to the overload above for the item's add-on
+        /// (htTemp["CLASS"]) when the generator form has an SQL file.
         /// </summary>
         public static bool CALLAZA_m_ExecBatch(CALLAZA.Base.AddOn.CALLAZA_AddOn callaza_a_clsAddOn, CALLAZA.Base.Form.CALLAZA_Form callaza_a_ParentObject, Hashtable callaza_a_htTemp, out string callaza_a_sErrorMessage)
         {
             callaza_a_sErrorMessage = "";
-            CALLAZA.Base.AddOn.CALLAZA_AddOn l_clsAddSegm = (CALLAZA.Base.AddOn.CALLAZA_AddOn)callaza_a_htTemp["CLASS"];
-            if (!File.Exists(callaza_a_ParentObject.CALLAZA_p_SqlSourceFileName))
-                return true;
-            string l_sSql = callaza_a_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(callaza_a_ParentObject.CALLAZA_p_SqlSourceFileName, 100);
-            if (l_sSql == "")
-                return true;
-            l_sSql = l_sSql.Replace("callaza_parameter0", l_clsAddSegm.CALLAZA_p_PrefixNamespace2 != "" ? l_clsAddSegm.CALLAZA_p_PrefixNamespace2 : l_clsAddSegm.CALLAZA_p_PrefixNamespace);
-            l_sSql = l_sSql.Replace("callaza_parameter1", l_clsAddSegm.CALLAZA_p_TablePrefix != 2 ? l_clsAddSegm.CALLAZA_p_AddOnPrefix : l_clsAddSegm.CALLAZA_p_AddOnCode);
-            return l_clsAddSegm.CALLAZA_p_Bussiness.CALLAZA_m_ExecSQLCommand(l_sSql, out callaza_a_sErrorMessage);
+            return !File.Exists(callaza_a_ParentObject.CALLAZA_p_SqlSourceFileName) || CALLAZA_m_ExecBatch(callaza_a_htTemp["CLASS"] as CALLAZA_AddOn, callaza_a_ParentObject, out callaza_a_sErrorMessage);
         }
     }
 }

@@ -890,7 +890,7 @@ namespace CALLAZA.BANKA
 
                 base.CALLAZA_m_SetItemValidValuesDB((ComboBox)CALLAZA_p_SboForm.Items.Item("CALLAZA_CUcOd").Specific, callaza_i_sSelectVV_Ucet, false);
                 base.CALLAZA_m_SetItemValidValuesDB((ComboBox)CALLAZA_p_SboForm.Items.Item("CALLAZA_CUcDo").Specific, callaza_i_sSelectVV_Ucet, false);
-                // Payment methods (92) and currencies (95): no other code fills these combos.
+                // The method combos take the payment methods (statement 92), the currency combo the currencies (95).
                 foreach (string sCombo in new string[] { "CALLAZA_CMet", "CALLAZA_CDodPM", "CALLAZA_COdbPM", "CALLAZA_CMen" })
                     base.CALLAZA_m_SetItemValidValuesDB((ComboBox)CALLAZA_p_SboForm.Items.Item(sCombo).Specific, CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_p_SqlSourceFileName, sCombo == "CALLAZA_CMen" ? 95 : 92), false);
                 SAPbouiCOM.ComboBox oItemCtrl = (ComboBox)CALLAZA_p_SboForm.Items.Item("CALLAZA_CPrj").Specific; base.CALLAZA_m_SetItemValidValuesDB((ComboBox)oItemCtrl, "SELECT U_CALLAZA_VAL AS \"Kod\",U_CALLAZA_DSK AS \"Popis\" FROM \"@WELRILIO_BVV\" WHERE U_CALLAZA_FORM='CALLAZA_FVPLN' AND U_CALLAZA_ITEM='CALLAZA_CPrj' ORDER BY U_WELRILIO_VV", false); oItemCtrl.ExpandType = BoExpandType.et_ValueDescription;

@@ -1,4 +1,4 @@
-// Namespaces some given files import although they use no type from them.
+// Namespaces that files of the project import while taking no type from them.
 namespace CALLAZA.Base.Business { internal class CALLAZA_Namespace { } }
 namespace CALLAZA.Base.DataTypes { internal class CALLAZA_Namespace { } }
 namespace CALLAZA.Base.Directory { internal class CALLAZA_Namespace { } }

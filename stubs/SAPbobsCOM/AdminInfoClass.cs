@@ -19,9 +19,7 @@ namespace SAPbobsCOM
         public string Address { get { return S("CompnyAddr"); } }
         public string Country { get { return S("Country"); } }
         public string LocalCurrency { get { return S("MainCurncy"); } }
-        public string SystemCurrency { get { return S("SysCurrncy"); } }
         public string PhoneNumber1 { get { return S("Phone1"); } }
-        public string FederalTaxID { get { return S("TaxIdNum"); } }
         public string AdditionalIdNumber { get { return S("AddId"); } }
         public string PrintingHeader { get { return S("PrintHeadr"); } }
         public int TotalsAccuracy { get { int l_i; return int.TryParse(S("SumDec"), out l_i) ? l_i : 2; } }

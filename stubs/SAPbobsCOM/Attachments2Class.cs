@@ -13,22 +13,6 @@ namespace SAPbobsCOM
         internal Attachments2Class(CompanyClass company) { callaza_i_company = company; }
 
         public Attachments2_Lines Lines { get { return callaza_i_lines; } }
-        public int AbsoluteEntry { get; private set; }
-
-        public bool GetByKey(int AbsoluteEntry)
-        {
-            TSqlResult l_res = callaza_i_company.Query("SELECT srcPath, FileName, FileExt, Override FROM ATC1 WHERE AbsEntry = @a ORDER BY Line", AbsoluteEntry);
-            if (l_res.Rows.Count == 0) return false;
-            this.AbsoluteEntry = AbsoluteEntry;
-            callaza_i_lines = new LinesClass();
-            foreach (object[] l_r in l_res.Rows)
-            {
-                callaza_i_lines.Add();
-                callaza_i_lines.SourcePath = Convert.ToString(l_r[0]); callaza_i_lines.FileName = Convert.ToString(l_r[1]);
-                callaza_i_lines.FileExtension = Convert.ToString(l_r[2]); callaza_i_lines.Set("Override", l_r[3]);
-            }
-            return true;
-        }
 
         public int Add()
         {
@@ -41,11 +25,6 @@ namespace SAPbobsCOM
             });
         }
 
-        public int Update()
-        {
-            return callaza_i_company.Guard(() => AbsoluteEntry == 0 ? callaza_i_company.Error(-2028, "No matching records found (ATC1)") : Save(AbsoluteEntry));
-        }
-
         private int Save(int entry)
         {
             List<Dictionary<string, object>> l_lines = new List<Dictionary<string, object>>(callaza_i_lines.Filled);
@@ -55,11 +34,9 @@ namespace SAPbobsCOM
                 string l_sFile = Path.Combine(Convert.ToString(Get(l_l, "srcPath")), Get(l_l, "FileName") + (Get(l_l, "FileExt") == "" ? "" : "." + Get(l_l, "FileExt")));
                 if (!File.Exists(l_sFile)) return callaza_i_company.Error(-1, "Source file does not exist: " + l_sFile);
             }
-            callaza_i_company.Query("DELETE FROM ATC1 WHERE AbsEntry = @a", entry);
             for (int i = 0; i < l_lines.Count; i++)
                 callaza_i_company.Query("INSERT INTO ATC1 (AbsEntry, Line, srcPath, trgtPath, FileName, FileExt, Date, UsrID, Override) VALUES (@a, @l, @s, @s, @f, @e, @d, @u, @o)",
                     entry, i + 1, Get(l_lines[i], "srcPath"), Get(l_lines[i], "FileName"), Get(l_lines[i], "FileExt"), DateTime.Today.ToString("yyyyMMdd"), callaza_i_company.UserSignature, Get(l_lines[i], "Override") == "" ? "N" : Get(l_lines[i], "Override"));
-            AbsoluteEntry = entry;
             return callaza_i_company.Ok();
         }
 

@@ -89,7 +89,6 @@ namespace SAPbobsCOM
 
         public void GetLastError(out int errCode, out string errMsg) { errCode = callaza_i_iErrCode; errMsg = callaza_i_sErrMsg; }
         public int GetLastErrorCode() { return callaza_i_iErrCode; }
-        public string GetLastErrorDescription() { return callaza_i_sErrMsg; }
         public string GetNewObjectKey() { return NewObjectKey; }
 
         /// <summary>Sets the last error; returned as the exception thrown by members that throw.</summary>

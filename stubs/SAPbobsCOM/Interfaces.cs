@@ -23,7 +23,6 @@ namespace SAPbobsCOM
         object GetBusinessObject(BoObjectTypes Object);
         void GetLastError(out int errCode, out string errMsg);
         int GetLastErrorCode();
-        string GetLastErrorDescription();
         string GetNewObjectKey();
         CompanyService GetCompanyService();
         UserTables UserTables { get; }
@@ -34,8 +33,8 @@ namespace SAPbobsCOM
     public interface CompanyService : ICompanyService { }
     public interface AdminInfo
     {
-        string CompanyName { get; } string Address { get; } string Country { get; } string LocalCurrency { get; } string SystemCurrency { get; }
-        string PhoneNumber1 { get; } string FederalTaxID { get; } string AdditionalIdNumber { get; } string PrintingHeader { get; } int TotalsAccuracy { get; }
+        string CompanyName { get; } string Address { get; } string Country { get; } string LocalCurrency { get; }
+        string PhoneNumber1 { get; } string AdditionalIdNumber { get; } string PrintingHeader { get; } int TotalsAccuracy { get; }
         string AccountSegmentsSeparator { get; } BoYesNoEnum DisplayCurrencyontheRight { get; }
     }
 
@@ -44,8 +43,7 @@ namespace SAPbobsCOM
         void DoQuery(string QueryStr);
         int RecordCount { get; }
         bool EoF { get; }
-        bool BoF { get; }
-        void MoveFirst(); void MoveNext(); void MoveLast(); void MovePrevious();
+        void MoveNext();
         Fields Fields { get; }
     }
     public interface Fields { int Count { get; } Field Item(object Index); }
@@ -69,13 +67,11 @@ namespace SAPbobsCOM
     public interface UserObjectsMD
     {
         string Code { get; set; } string Name { get; set; } string TableName { get; set; } BoUDOObjType ObjectType { get; set; }
-        BoYesNoEnum CanFind { get; set; } BoYesNoEnum CanDelete { get; set; } BoYesNoEnum CanCancel { get; set; } BoYesNoEnum CanClose { get; set; }
-        BoYesNoEnum CanYearTransfer { get; set; } BoYesNoEnum ManageSeries { get; set; } BoYesNoEnum CanLog { get; set; }
-        UserObjectMD_ChildTables ChildTables { get; } UserObjectMD_FindColumns FindColumns { get; }
-        int Add(); int Update(); int Remove(); bool GetByKey(string Code);
+        BoYesNoEnum CanFind { get; set; } BoYesNoEnum CanDelete { get; set; }
+        UserObjectMD_ChildTables ChildTables { get; }
+        int Add(); bool GetByKey(string Code);
     }
     public interface UserObjectMD_ChildTables { string TableName { get; set; } int Count { get; } void Add(); void SetCurrentLine(int LineNum); }
-    public interface UserObjectMD_FindColumns { string ColumnAlias { get; set; } string ColumnDescription { get; set; } int Count { get; } void Add(); void SetCurrentLine(int LineNum); }
     public interface UserTables { UserTable Item(object Index); }
     public interface UserTable
     {
@@ -85,9 +81,8 @@ namespace SAPbobsCOM
     public interface UserPermissionTree
     {
         string PermissionID { get; set; } string Name { get; set; } string ParentID { get; set; } BoUPTOptions Options { get; set; }
-        UserPermissionForms UserPermissionForms { get; } int Add(); int Update(); int Remove(); bool GetByKey(string id);
+        int Add(); int Update(); int Remove(); bool GetByKey(string id);
     }
-    public interface UserPermissionForms { string FormType { get; set; } int Count { get; } void Add(); void SetCurrentLine(int LineNum); }
 
     public interface BusinessPartners
     {
@@ -98,9 +93,9 @@ namespace SAPbobsCOM
     {
         int Count { get; } void Add(); void SetCurrentLine(int LineNum);
         string BankCode { get; set; } string Country { get; set; } string BICSwiftCode { get; set; } string AccountNo { get; set; }
-        string IBAN { get; set; } string AccountName { get; set; } UserFields UserFields { get; }
+        string IBAN { get; set; } UserFields UserFields { get; }
     }
-    public interface Attachments2 { Attachments2_Lines Lines { get; } int AbsoluteEntry { get; } int Add(); int Update(); bool GetByKey(int AbsoluteEntry); }
+    public interface Attachments2 { Attachments2_Lines Lines { get; } int Add(); }
     public interface Attachments2_Lines
     {
         int Count { get; } void Add(); void SetCurrentLine(int LineNum);
@@ -135,7 +130,7 @@ namespace SAPbobsCOM
         void SetDefaultSeriesForUser(DocumentSeriesUserParams Params);
     }
     public interface SeriesParams { int Series { get; set; } }
-    public interface SeriesCollection { int Count { get; } }
+    public interface SeriesCollection { }
     public interface DocumentTypeParams { string Document { get; set; } string DocumentSubType { get; set; } }
     public interface DocumentSeriesParams { string Document { get; set; } string DocumentSubType { get; set; } int Series { get; set; } }
     public interface DocumentSeriesUserParams { string Document { get; set; } string DocumentSubType { get; set; } int Series { get; set; } int User { get; set; } }

@@ -1,4 +1,4 @@
-// Stand-in for the ERP client's data API (SAPbobsCOM), written from its callers: the line collections of the objects (valid values, child tables, find columns, permission forms, attachment lines, partner bank accounts).
+// Stand-in for the ERP client's data API (SAPbobsCOM), written from its callers: the line collections of the objects (valid values, child tables, attachment lines, partner bank accounts).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 
 namespace SAPbobsCOM
 {
-    public class LinesClass : ValidValuesMD, UserObjectMD_ChildTables, UserObjectMD_FindColumns, UserPermissionForms, Attachments2_Lines, BPBankAccounts, UserFields
+    public class LinesClass : ValidValuesMD, UserObjectMD_ChildTables, Attachments2_Lines, BPBankAccounts, UserFields
     {
         internal readonly List<Dictionary<string, object>> Lines = new List<Dictionary<string, object>>();
         private readonly List<KeyValuePair<string, string>> callaza_i_userColumns;
@@ -52,9 +52,6 @@ namespace SAPbobsCOM
         public string Value { get { return S("FldValue"); } set { Set("FldValue", value); } }
         public string Description { get { return S("Descr"); } set { Set("Descr", value); } }
         public string TableName { get { return S("TableName"); } set { Set("TableName", value); } }
-        public string ColumnAlias { get { return S("ColAlias"); } set { Set("ColAlias", value); } }
-        public string ColumnDescription { get { return S("ColumDesc"); } set { Set("ColumDesc", value); } }
-        public string FormType { get { return S("FormType"); } set { Set("FormType", value); } }
         public string SourcePath { get { return S("srcPath"); } set { Set("srcPath", value); } }
         public string FileName { get { return S("FileName"); } set { Set("FileName", value); } }
         public string FileExtension { get { return S("FileExt"); } set { Set("FileExt", value); } }
@@ -64,7 +61,6 @@ namespace SAPbobsCOM
         public string BICSwiftCode { get { return S("SwiftNum"); } set { Set("SwiftNum", value); } }
         public string AccountNo { get { return S("Account"); } set { Set("Account", value); } }
         public string IBAN { get { return S("IBAN"); } set { Set("IBAN", value); } }
-        public string AccountName { get { return S("AcctName"); } set { Set("AcctName", value); } }
 
         public UserFields UserFields { get { return this; } }
 

@@ -37,16 +37,12 @@ namespace SAPbobsCOM
         private object Cell(int i)
         {
             FieldClass l_fld = callaza_i_fields.List[i];
-            return CompanyClass.FromDb(EoF || callaza_i_iPos < 0 ? null : callaza_i_res.Rows[callaza_i_iPos][i], l_fld.Type);
+            return CompanyClass.FromDb(EoF ? null : callaza_i_res.Rows[callaza_i_iPos][i], l_fld.Type);
         }
 
         public int RecordCount { get { return callaza_i_res.Rows.Count; } }
         public bool EoF { get { return callaza_i_iPos >= callaza_i_res.Rows.Count; } }
-        public bool BoF { get { return callaza_i_iPos < 0 || callaza_i_res.Rows.Count == 0; } }
-        public void MoveFirst() { callaza_i_iPos = 0; }
         public void MoveNext() { if (!EoF) callaza_i_iPos++; }
-        public void MoveLast() { callaza_i_iPos = Math.Max(0, callaza_i_res.Rows.Count - 1); }
-        public void MovePrevious() { if (callaza_i_iPos >= 0) callaza_i_iPos--; }
         public Fields Fields { get { return callaza_i_fields; } }
     }
 }

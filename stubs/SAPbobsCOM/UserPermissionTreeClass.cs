@@ -1,4 +1,4 @@
-// Stand-in for the ERP client's data API (SAPbobsCOM), written from its callers: the user permission tree (OUPT, forms in UPT1).
+// Stand-in for the ERP client's data API (SAPbobsCOM), written from its callers: the user permission tree (OUPT).
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ namespace SAPbobsCOM
     public class UserPermissionTreeClass : UserPermissionTree
     {
         private readonly CompanyClass callaza_i_company;
-        private LinesClass callaza_i_forms = new LinesClass();
 
         internal UserPermissionTreeClass(CompanyClass company) { callaza_i_company = company; }
 
@@ -15,7 +14,6 @@ namespace SAPbobsCOM
         public string Name { get; set; }
         public string ParentID { get; set; }
         public BoUPTOptions Options { get; set; }
-        public UserPermissionForms UserPermissionForms { get { return callaza_i_forms; } }
 
         public bool GetByKey(string id)
         {
@@ -23,8 +21,6 @@ namespace SAPbobsCOM
             if (l_row == null) return false;
             PermissionID = (string)l_row["AbsId"]; Name = Convert.ToString(l_row["Name"]); ParentID = Convert.ToString(l_row["Father"]);
             Options = (BoUPTOptions)Convert.ToInt32(l_row["Options"] ?? 0);
-            callaza_i_forms = new LinesClass();
-            foreach (object[] l_r in callaza_i_company.Query("SELECT FormType FROM UPT1 WHERE AbsId = @i", id).Rows) { callaza_i_forms.Add(); callaza_i_forms.FormType = (string)l_r[0]; }
             return true;
         }
 
@@ -50,9 +46,6 @@ namespace SAPbobsCOM
         private int Save()
         {
             callaza_i_company.Query("UPDATE OUPT SET Name = @n, Father = @f, Options = @o WHERE AbsId = @i", Name ?? "", ParentID ?? "", (int)Options, PermissionID);
-            callaza_i_company.Query("DELETE FROM UPT1 WHERE AbsId = @i", PermissionID);
-            foreach (Dictionary<string, object> l_l in callaza_i_forms.Filled)
-                callaza_i_company.Query("INSERT INTO UPT1 (AbsId, FormType) VALUES (@i, @f)", PermissionID, l_l["FormType"]);
             return callaza_i_company.Ok();
         }
 
@@ -61,7 +54,6 @@ namespace SAPbobsCOM
             return callaza_i_company.Guard(() =>
             {
                 if (callaza_i_company.Query("DELETE FROM OUPT WHERE AbsId = @i", PermissionID).Affected == 0) return callaza_i_company.Error(-2028, "No matching records found (OUPT '" + PermissionID + "')");
-                callaza_i_company.Query("DELETE FROM UPT1 WHERE AbsId = @i", PermissionID);
                 return callaza_i_company.Ok();
             });
         }

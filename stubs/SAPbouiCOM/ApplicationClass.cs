@@ -19,7 +19,6 @@ namespace SAPbouiCOM
         private readonly SboCompany callaza_i_company;
         private readonly SboMenus callaza_i_menus = new SboMenus(null);
         private StringBuilder callaza_i_capture;
-        private string callaza_i_batchResult = "";
         internal readonly SboForms FormList;
         internal readonly SboUser User;
         internal readonly Queue<int> Answers = new Queue<int>();
@@ -41,7 +40,6 @@ namespace SAPbouiCOM
         public StatusBar StatusBar { get { return this; } }
         public bool MetadataAutoRefresh { get; set; } = true;
         public void LoadBatchActions(ref string XmlStr) { LoadXml(XmlStr); }
-        public string GetLastBatchResults() { return callaza_i_batchResult; }
         public int MessageBox(string Text, int DefaultBtn = 1, string Btn1Caption = "Ok", string Btn2Caption = "", string Btn3Caption = "")
         {
             Print("MSG: " + Text + " [" + string.Join("|", new[] { Btn1Caption, Btn2Caption, Btn3Caption }.Where(b => !string.IsNullOrEmpty(b))) + "]");
@@ -60,7 +58,7 @@ namespace SAPbouiCOM
         #endregion
 
         #region Console
-        // runs one console command (DESIGN §3) and returns what it printed (also written to the console)
+        // runs one console command (listed in the README) and returns what it printed (also written to the console)
         public string Execute(string commandLine)
         {
             StringBuilder outer = callaza_i_capture, sb = new StringBuilder();
@@ -102,18 +100,17 @@ namespace SAPbouiCOM
         #endregion
 
         #region Forms
-        internal SboForm LoadXml(string xml)
+        internal void LoadXml(string xml)
         {
             List<SboForm> forms;
-            try { forms = SboFormXml.Load(this, xml); callaza_i_batchResult = ""; }
-            catch (Exception ex) { callaza_i_batchResult = ex.Message; throw ex as COMException ?? new COMException("LoadBatchActions - " + ex.Message); }
+            try { forms = SboFormXml.Load(this, xml); }
+            catch (Exception ex) { throw ex as COMException ?? new COMException("LoadBatchActions - " + ex.Message); }
             foreach (SboForm f in forms)
             {
                 FormList.List.Add(f);
                 Fire(new SboEvent(f, BoEventTypes.et_FORM_LOAD, false));
                 if (f.Visible) Activate(f);
             }
-            return forms.LastOrDefault();
         }
         internal void Activate(SboForm f)
         {

@@ -16,7 +16,6 @@ namespace SAPbouiCOM
         StatusBar StatusBar { get; }
         bool MetadataAutoRefresh { get; set; }
         void LoadBatchActions(ref string XmlStr);
-        string GetLastBatchResults();
         int MessageBox(string Text, int DefaultBtn = 1, string Btn1Caption = "Ok", string Btn2Caption = "", string Btn3Caption = "");
         void ActivateMenuItem(string MenuUID);
         void SendKeys(string Keys);
@@ -30,11 +29,8 @@ namespace SAPbouiCOM
         int Count { get; }
         Form Item(object Index);
         Form ActiveForm { get; }
-        Form GetForm(string Type, int Count);
         Form GetFormByTypeAndCount(int Type, int Count);
-        Form AddEx(FormCreationParams creationPackage);
     }
-    public interface FormCreationParams { string UniqueID { get; set; } string FormType { get; set; } string XmlData { get; set; } }
     public interface Menus : IEnumerable
     {
         int Count { get; }
@@ -49,23 +45,22 @@ namespace SAPbouiCOM
     {
         string FormUID { get; } string FormTypeEx { get; } int FormType { get; } int FormTypeCount { get; } int FormMode { get; }
         string ItemUID { get; } string ColUID { get; } int Row { get; } BoEventTypes EventType { get; }
-        bool BeforeAction { get; } bool InnerEvent { get; } bool ItemChanged { get; } bool ActionSuccess { get; }
-        int CharPressed { get; } BoModifiersEnum Modifiers { get; } string PopUpIndicator { get; }
+        bool BeforeAction { get; } bool ItemChanged { get; }
     }
     public interface IChooseFromListEvent : ItemEvent { string ChooseFromListUID { get; } DataTable SelectedObjects { get; } }
     public interface ChooseFromListEvent : IChooseFromListEvent { }
-    public interface MenuEvent { string MenuUID { get; } bool BeforeAction { get; } bool InnerEvent { get; } }
-    public interface ContextMenuInfo { string FormUID { get; } string ItemUID { get; } string ColUID { get; } int Row { get; } bool BeforeAction { get; } BoEventTypes EventType { get; } bool ActionSuccess { get; } }
-    public interface BusinessObjectInfo { string FormUID { get; } string FormTypeEx { get; } BoEventTypes EventType { get; } bool BeforeAction { get; } bool ActionSuccess { get; } string ObjectKey { get; } string Type { get; } }
+    public interface MenuEvent { string MenuUID { get; } bool BeforeAction { get; } }
+    public interface ContextMenuInfo { string FormUID { get; } string ItemUID { get; } string ColUID { get; } int Row { get; } bool BeforeAction { get; } BoEventTypes EventType { get; } }
+    public interface BusinessObjectInfo { string FormUID { get; } string FormTypeEx { get; } BoEventTypes EventType { get; } bool BeforeAction { get; } string Type { get; } }
 
     public interface Form
     {
         string UniqueID { get; } string TypeEx { get; } int Type { get; } int TypeCount { get; }
-        BoFormMode Mode { get; set; } string Title { get; set; } bool Visible { get; set; } bool Selected { get; } bool Modal { get; }
+        BoFormMode Mode { get; set; } string Title { get; set; } bool Visible { get; set; } bool Selected { get; }
         string ActiveItem { get; set; } int PaneLevel { get; set; } BoFormStateEnum State { get; set; }
         int Width { get; set; } int Height { get; set; } int Left { get; set; } int Top { get; set; } int ClientWidth { get; } int ClientHeight { get; }
         Items Items { get; } DataSources DataSources { get; } ChooseFromListCollection ChooseFromLists { get; } FormSettings Settings { get; }
-        void Freeze(bool newVal); void Close(); void Select(); void Update(); void Refresh(); void EnableMenu(string MenuUID, bool EnableFlag);
+        void Freeze(bool newVal); void Close(); void Select(); void Update(); void EnableMenu(string MenuUID, bool EnableFlag);
     }
     public interface FormSettings { string MatrixUID { get; set; } bool Enabled { get; set; } }
     public interface Items : IEnumerable { int Count { get; } Item Item(object Index); Item Add(string UniqueID, BoFormItemTypes Type); }
@@ -125,9 +120,9 @@ namespace SAPbouiCOM
 
     public interface Matrix
     {
-        Columns Columns { get; } int RowCount { get; } int VisualRowCount { get; } BoMatrixSelect SelectionMode { get; set; } CommonSetting CommonSetting { get; }
-        void AddRow(int RowCount = 1, int Position = -1); void DeleteRow(int Row); void Clear(); void LoadFromDataSource(); void FlushToDataSource();
-        void GetLineData(int lRow); void SetLineData(int lRow); void SelectRow(int Row, bool Select, bool MultiSelect); bool IsRowSelected(int Row);
+        Columns Columns { get; } int RowCount { get; } BoMatrixSelect SelectionMode { get; set; } CommonSetting CommonSetting { get; }
+        void AddRow(int RowCount = 1, int Position = -1); void Clear(); void LoadFromDataSource();
+        void GetLineData(int lRow); void SetLineData(int lRow); void SelectRow(int Row, bool Select, bool MultiSelect);
         int GetNextSelectedRow(int StartingRow = 0, BoOrderType OrderType = BoOrderType.ot_SelectionOrder); void AutoResizeColumns();
     }
     public interface Columns : IEnumerable { int Count { get; } Column Item(object Index); Column Add(string UniqueID, BoFormItemTypes Type); }

@@ -13,16 +13,10 @@ namespace SAPbouiCOM
         public int Row { get; internal set; } = -1;
         public BoEventTypes EventType { get; internal set; }
         public bool BeforeAction { get; internal set; }
-        public bool InnerEvent { get { return false; } }
         public bool ItemChanged { get; internal set; }
-        public bool ActionSuccess { get { return !BeforeAction; } }
-        public int CharPressed { get; internal set; }
-        public BoModifiersEnum Modifiers { get; internal set; }
-        public string PopUpIndicator { get; internal set; } = "";
         public string ChooseFromListUID { get; internal set; } = "";
         public DataTable SelectedObjects { get; internal set; }
         public string MenuUID { get; internal set; } = "";
-        public string ObjectKey { get; internal set; } = "";
         public string Type { get; internal set; } = "";
 
         internal SboEvent(SboForm form, BoEventTypes type, bool before)

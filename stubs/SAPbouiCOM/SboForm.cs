@@ -41,7 +41,6 @@ namespace SAPbouiCOM
         public string Title { get; set; } = "";
         public bool Visible { get { return callaza_i_visible; } set { bool was = callaza_i_visible; callaza_i_visible = value; if (value && !was) App.Activate(this); } }
         public bool Selected { get { return App.Active == this; } }
-        public bool Modal { get { return false; } }
         public string ActiveItem { get; set; } = "";
         public int PaneLevel { get; set; }
         public int Left { get; set; }
@@ -81,7 +80,6 @@ namespace SAPbouiCOM
         public void Close() { App.CloseForm(this); }
         public void Select() { App.Activate(this); }
         public void Update() { }
-        public void Refresh() { }
         public void EnableMenu(string MenuUID, bool EnableFlag) { if (EnableFlag) DisabledMenus.Remove(MenuUID); else DisabledMenus.Add(MenuUID); }
 
         // value of an item bound to a user data source (no table) or to a DB data source (at its offset)

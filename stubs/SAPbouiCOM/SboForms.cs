@@ -9,15 +9,7 @@ namespace SAPbouiCOM
         internal SboForms(ApplicationClass app) : base("Form", x => x.UniqueID) { callaza_i_app = app; }
         public Form Item(object Index) { return Get(Index); }
         public Form ActiveForm { get { return callaza_i_app.Active; } }
-        public Form GetForm(string Type, int Count) { return Found(List.Find(f => f.TypeEx == Type && (Count <= 0 || f.TypeCount == Count)), Type, Count); }
         public Form GetFormByTypeAndCount(int Type, int Count) { return Found(List.Find(f => f.Type == Type && f.TypeCount == Count), Type, Count); }
         private static Form Found(SboForm f, object type, int count) { if (f == null) throw new COMException("Form - not found: " + type + " " + count); return f; }
-        public Form AddEx(FormCreationParams creationPackage)
-        {
-            string xml = creationPackage.XmlData;
-            if (string.IsNullOrEmpty(xml))
-                xml = "<Application><forms><action type=\"add\"><form uid=\"" + creationPackage.UniqueID + "\" FormType=\"" + creationPackage.FormType + "\"/></action></forms></Application>";
-            return callaza_i_app.LoadXml(xml);
-        }
     }
 }

@@ -17,7 +17,6 @@ namespace SAPbouiCOM
         internal SboMatrix(SboItem item) { Item = item; ColumnList = new SboColumns(this); }
         public Columns Columns { get { return ColumnList; } }
         public int RowCount { get { return Rows.Count; } }
-        public int VisualRowCount { get { return Rows.Count; } }
         public BoMatrixSelect SelectionMode { get; set; } = BoMatrixSelect.ms_None;
         public CommonSetting CommonSetting { get { return this; } }
         public DataTable DataTable
@@ -43,7 +42,6 @@ namespace SAPbouiCOM
             for (int i = 0; i < RowCount; i++) Rows.Insert(at + i, new Dictionary<string, string>());
             callaza_i_selected.Clear();
         }
-        public void DeleteRow(int Row) { this.Row(Row); Rows.RemoveAt(Row - 1); callaza_i_selected.Clear(); }
         public void Clear() { Rows.Clear(); callaza_i_selected.Clear(); callaza_i_colors.Clear(); }
 
         public void LoadFromDataSource()
@@ -60,17 +58,6 @@ namespace SAPbouiCOM
                 foreach (SboColumn c in Bound(false)) if (Uds(c) != null) Rows[r - 1][c.UniqueID] = Uds(c).ValueEx;
             }
             callaza_i_selected.Clear();
-        }
-        public void FlushToDataSource()
-        {
-            foreach (SboColumn c in Bound(true))
-            {
-                SboDBDataSource db = Db(c);
-                if (db == null) continue;
-                while (db.Size < Rows.Count) db.InsertRecord(db.Size);
-                while (db.Size > Rows.Count) db.RemoveRecord(db.Size - 1);
-                for (int r = 1; r <= Rows.Count; r++) db.SetValue(c.Def.Bind.Alias, r - 1, GetCell(c.UniqueID, r));
-            }
         }
         // line -> data sources (a DB data source at record lRow - 1, which becomes its offset)
         public void GetLineData(int lRow)
@@ -104,7 +91,6 @@ namespace SAPbouiCOM
             callaza_i_selected.Remove(Row);
             if (Select) callaza_i_selected.Add(Row);
         }
-        public bool IsRowSelected(int Row) { return callaza_i_selected.Contains(Row); }
         public int GetNextSelectedRow(int StartingRow = 0, BoOrderType OrderType = BoOrderType.ot_SelectionOrder)
         {
             if (OrderType == BoOrderType.ot_RowOrder) return callaza_i_selected.Where(x => x > StartingRow).DefaultIfEmpty(-1).Min();

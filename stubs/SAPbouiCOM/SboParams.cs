@@ -1,12 +1,10 @@
-// Stand-in for the ERP client's UI API (SAPbouiCOM): the creation packages the add-on gets from Application.CreateObject (choose-from-list, form).
+// Stand-in for the ERP client's UI API (SAPbouiCOM): the creation package the add-on gets from Application.CreateObject (choose-from-list).
 namespace SAPbouiCOM
 {
-    internal class SboParams : ChooseFromListCreationParams, FormCreationParams
+    internal class SboParams : ChooseFromListCreationParams
     {
         public bool MultiSelection { get; set; }
         public string ObjectType { get; set; } = "";
         public string UniqueID { get; set; } = "";
-        public string FormType { get; set; } = "";
-        public string XmlData { get; set; } = "";
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the ERP client's UI API (SAPbouiCOM): the user at the client – console commands (DESIGN §3) turned into the client's actions and events.
+// Stand-in for the ERP client's UI API (SAPbouiCOM): the user at the client – console commands (listed in the README) turned into the client's actions and events.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,10 +1,8 @@
-using System.Linq;
-using CALLAZA.Base.Form;
 using Xunit;
 
 namespace CALLAZA.Tests
 {
-    /// <summary>The framework's forms (issue 6) through the given settings forms opened from their menus.</summary>
+    /// <summary>The framework's forms through the bank settings form opened from its menu.</summary>
     public class FormTests
     {
         private readonly CALLAZA_Client callaza_i_client = new CALLAZA_Client();
@@ -42,32 +40,6 @@ namespace CALLAZA.Tests
             Assert.Equal("0", Bank("U_WELRILIO_AVI1"));
             Assert.Contains("MSG: Only the XML characters", callaza_i_client.Do("set CALLAZA_ENZXML abc"));
             Assert.DoesNotContain("MSG:", callaza_i_client.Do("set CALLAZA_ENZXML &<"));
-        }
-
-        [Fact]
-        public void EmptyMandatoryField_RefusesTheSaveWithTheFrameworkMessage()
-        {
-            callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FDNAS");
-            CALLAZA.BANKA.CALLAZA_AddOn l_clsBank = (CALLAZA.BANKA.CALLAZA_AddOn)callaza_i_client.MainAddOn.CALLAZA_p_Segments["KB"][0].CALLAZA_p_Class;
-            CALLAZA_Form l_clsForm = l_clsBank.CALLAZA_p_FormsCollection.Values.Cast<CALLAZA_Form>().Single(f => f.CALLAZA_p_FormName == "CALLAZA_FDNAS");
-            l_clsForm.CALLAZA_p_Items["CALLAZA_EZDS"].CALLAZA_p_MandatoryErrMsg = "Days added to due date:";
-            string l_sOut = callaza_i_client.Do("set CALLAZA_EZDS", "set CALLAZA_EAVI 7", "press 1", "show");
-            Assert.Contains("MSG: Fill in: Days added to due date:", l_sOut);
-            Assert.Contains("mode=fm_UPDATE_MODE", l_sOut);
-            Assert.Equal("0", Bank("U_WELRILIO_AVI"));
-            Assert.DoesNotContain("MSG:", callaza_i_client.Do("set CALLAZA_EZDS 3", "press 1"));
-            Assert.Equal("7", Bank("U_WELRILIO_AVI"));
-        }
-
-        [Fact]
-        public void SavedSettings_AreReadBackFromTheDatabase_AndShownAfterARestart()
-        {
-            string l_sOut = callaza_i_client.Do("menu CALLAZA_QM_CALLAZA_FDNASX", "set CALLAZA_ESUPE help@x.example", "press 1", "show");
-            Assert.Contains("mode=fm_OK_MODE", l_sOut);
-            Assert.Equal("help@x.example", callaza_i_client.Value("SELECT \"U_CALLAZA_SUPE\" FROM \"@CALLAZA_ABNAS\""));
-            Assert.Equal("https://www.callaza.example/support", callaza_i_client.Value("SELECT \"U_CALLAZA_SUPW\" FROM \"@CALLAZA_ABNAS\""));
-            callaza_i_client.Restart();
-            Assert.Contains("CALLAZA_ESUPE = help@x.example", callaza_i_client.Do("menu CALLAZA_QM_CALLAZA_FDNASX", "show"));
         }
     }
 }

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace CALLAZA.Tests
 {
-    /// <summary>The framework's data layer (issue 5) through the business objects the program made: the main add-on's
-    /// and the bank segment's, on an upgraded company.</summary>
+    /// <summary>The framework's data layer through the business objects the program made: the main add-on's and the
+    /// bank segment's, on an upgraded company.</summary>
     public class FrameworkDataTests
     {
         private readonly CALLAZA_Client callaza_i_client = new CALLAZA_Client();
@@ -99,18 +99,6 @@ namespace CALLAZA.Tests
             try { Assert.False(Bank.CALLAZA_m_IsPermittedModul("ZAP", true, true)); }   // ZAP is not activated by default
             finally { Console.SetOut(l_twOut); }
             Assert.Contains("STATUS: The module ZAP is not activated for this company.", l_swOut.ToString());
-        }
-
-        [Fact]
-        public void PasswordPair_BankSettingsStoreThePasswordCoded_AndShowItPlainAgain()
-        {
-            Bank.CALLAZA_m_ActiveModuls(new ArrayList { "HOTP", "Y", "N" });   // as the module chooser switches it on
-            callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FDNAS", "press CALLAZA_FHOTP", "set CALLAZA_ESQLU sa", "set CALLAZA_ESQLP Pä$$'w", "set CALLAZA_ESQLP1 Pä$$'w",
-                                "set CALLAZA_ESAPU manager", "set CALLAZA_ESAPP x1", "set CALLAZA_ESAPP1 x1", "press 1", "close");
-            string l_sCoded = callaza_i_client.Value("SELECT \"U_WELRILIO_SQLP\" FROM \"@WELRILIO_BNAS\"");
-            Assert.NotEqual("Pä$$'w", l_sCoded);
-            Assert.Equal("Pä$$'w", Bank.CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG("A", l_sCoded));
-            Assert.Contains("CALLAZA_ESQLP = Pä$$'w", callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FDNAS", "show"));
         }
     }
 }

@@ -76,6 +76,7 @@ namespace CALLAZA.Tests
             CALLAZA_Client l_client = new CALLAZA_Client();
             l_client.Do("menu CALLAZA_QM_CALLAZA_FDNASX", "set CALLAZA_ESUPE help@firm.sk", "press 1");
             Assert.Equal("help@firm.sk", l_client.Value("SELECT U_CALLAZA_SUPE FROM \"@CALLAZA_ABNAS\""));
+            Assert.Equal("https://www.callaza.example/support", l_client.Value("SELECT U_CALLAZA_SUPW FROM \"@CALLAZA_ABNAS\""));
             Assert.Contains("MSG: -5002 Field 'Support e-mail'", l_client.Do("set CALLAZA_ESUPE", "press 1"));
             Assert.Equal("help@firm.sk", l_client.Value("SELECT U_CALLAZA_SUPE FROM \"@CALLAZA_ABNAS\""));
             Assert.Contains("MSG: ", l_client.Do("press CALLAZA_NSUPW"));

@@ -175,7 +175,6 @@ namespace CALLAZA.Base.AddOn
 
         #region Directories
 
-        public string CALLAZA_p_ResDirectoryPath { get { return callaza_i_sResDirectoryPath; } }
         public string CALLAZA_p_FormsDirectoryPath { get { return callaza_i_sResDirectoryPath + "Forms" + Path.DirectorySeparatorChar; } }
         public string CALLAZA_p_SqlSourceDirectoryPath { get { return callaza_i_sResDirectoryPath + "Sql" + Path.DirectorySeparatorChar; } }
         public string CALLAZA_p_SqlSourceExtension { get { return ".xml"; } }

@@ -96,7 +96,6 @@ namespace CALLAZA.Base.Form
         public string CALLAZA_p_FormUID { get { return callaza_i_sFormUID; } }
         public string CALLAZA_p_SqlSourceFileName { get { return callaza_i_sSqlSourceFileName; } }
         public object CALLAZA_p_ParentObject { get { return callaza_i_ParentObject; } }
-        public bool CALLAZA_p_Modal { get { return callaza_i_bModal; } }
         public CALLAZA_Form CALLAZA_p_CallerForm
         {
             get { return callaza_i_clsCallerForm; }

@@ -57,11 +57,6 @@ namespace CALLAZA.Base.Form
             }
         }
 
-        internal bool CALLAZA_m_Contains(string callaza_a_sItemUID)
-        {
-            return callaza_i_dicItems.ContainsKey(callaza_a_sItemUID);
-        }
-
         public IEnumerator GetEnumerator()
         {
             lock (callaza_i_dicItems) return new List<CALLAZA_Item>(callaza_i_lstItems).GetEnumerator();

@@ -80,7 +80,7 @@ namespace CALLAZA.Base.MainAddOn
                     {
                         throw exc.InnerException;
                     }
-                    callaza_i_dicSegments[l_sCode] = new List<CALLAZA_Segment> { new CALLAZA_Segment(l_sCode, l_sAssembly, l_sClass, l_clsAddOn) };
+                    callaza_i_dicSegments[l_sCode] = new List<CALLAZA_Segment> { new CALLAZA_Segment(l_sCode, l_clsAddOn) };
                 }
             }
             #region catch

@@ -10,25 +10,19 @@ namespace CALLAZA.Base.MainAddOn
         #region Fields
 
         private string callaza_i_sCode;
-        private string callaza_i_sAssemblyName;
-        private string callaza_i_sClassName;
         private CALLAZA_AddOn callaza_i_clsAddOn;
 
         #endregion
 
-        public CALLAZA_Segment(string callaza_a_sCode, string callaza_a_sAssemblyName, string callaza_a_sClassName, CALLAZA_AddOn callaza_a_clsAddOn)
+        public CALLAZA_Segment(string callaza_a_sCode, CALLAZA_AddOn callaza_a_clsAddOn)
         {
             callaza_i_sCode = callaza_a_sCode;
-            callaza_i_sAssemblyName = callaza_a_sAssemblyName;
-            callaza_i_sClassName = callaza_a_sClassName;
             callaza_i_clsAddOn = callaza_a_clsAddOn;
         }
 
         #region Properties
 
         public string CALLAZA_p_Code { get { return callaza_i_sCode; } }
-        public string CALLAZA_p_AssemblyName { get { return callaza_i_sAssemblyName; } }
-        public string CALLAZA_p_ClassName { get { return callaza_i_sClassName; } }
         public CALLAZA_AddOn CALLAZA_p_Class { get { return callaza_i_clsAddOn; } }
 
         #endregion
