@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -83,14 +84,22 @@ namespace CALLAZA.Tests
             }
         }
 
-        /// <summary>Ticks the bank segment in the generator opened at start, presses its start button and waits for the
-        /// segment's version row.</summary>
+        /// <summary>Ticks the bank segment in the generator opened at start, presses its start button and waits until the
+        /// run has written and closed an upgrade log of its own (the end of its work); returns that log.</summary>
         public string Upgrade()
         {
-            string l_sOut = Do("press CALLAZA_OS1A", "answer 1", "press 1");
-            if (!WaitFor(() => Value("SELECT COUNT(*) FROM sqlite_master WHERE name = '@CALLAZA_ASEGMXX'") == "1" && Value("SELECT COUNT(*) FROM \"@CALLAZA_ASEGMXX\"") != "0", 120))
+            Func<Dictionary<string, DateTime>> l_fLogs = () => Directory.GetFiles(MainAddOn.CALLAZA_p_ReportsDirectoryPath, "DBGENERX_*.log").ToDictionary(f => f, System.IO.File.GetLastWriteTimeUtc);
+            Dictionary<string, DateTime> l_dicBefore = l_fLogs();
+            string l_sOut = Do("press CALLAZA_OS1A", "answer 1", "press 1"), l_sLog = null;
+            if (!WaitFor(() => (l_sLog = l_fLogs().Where(l => !l_dicBefore.Contains(l) && Closed(l.Key)).Select(l => l.Key).FirstOrDefault()) != null, 120))
                 throw new Exception("upgrade did not finish: " + l_sOut + Do("show"));
-            return l_sOut;
+            return l_sLog;
+        }
+
+        private static bool Closed(string callaza_a_sFile)
+        {
+            try { using (new FileStream(callaza_a_sFile, FileMode.Open, FileAccess.Read, FileShare.None)) return true; }
+            catch (IOException) { return false; }
         }
 
         /// <summary>Switches the bank segment on or off through the menu Segments (generator in mode A).</summary>
@@ -101,12 +110,6 @@ namespace CALLAZA.Tests
             if (!WaitFor(() => Value("SELECT U_CALLAZA_SGACT FROM \"@CALLAZA_ASEGMXX\" ORDER BY Code DESC") == l_sFlag))
                 throw new Exception("segment not switched: " + l_sOut);
             return l_sOut + Do("close");
-        }
-
-        /// <summary>The generator's newest upgrade log.</summary>
-        public static string NewestLog(CALLAZA_Client callaza_a_client)
-        {
-            return Directory.GetFiles(callaza_a_client.MainAddOn.CALLAZA_p_ReportsDirectoryPath, "DBGENERX_*.log").OrderBy(f => System.IO.File.GetLastWriteTime(f)).Last();
         }
 
         /// <summary>Switches a module of the bank segment on or off in the module chooser (generator in mode M).</summary>

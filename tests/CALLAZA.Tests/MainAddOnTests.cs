@@ -12,7 +12,7 @@ namespace CALLAZA.Tests
         public void Q2_UpgradeBuildsTheStructureOfBothAddOnsAndAsksForARestart()
         {
             CALLAZA_Client l_client = new CALLAZA_Client(false);
-            l_client.Upgrade();
+            string l_sLog = l_client.Upgrade();
             Assert.Equal("1", l_client.Value("SELECT COUNT(*) FROM \"@CALLAZA_AVERXX\" WHERE U_CALLAZA_ACODE = 'QM' AND U_CALLAZA_VAD = '1.0.0'"));
             Assert.Equal("N", l_client.Value("SELECT U_CALLAZA_SGACT FROM \"@CALLAZA_ASEGMXX\" WHERE U_CALLAZA_SGCODE = 'KB'"));
             Assert.Equal("1", l_client.Value("SELECT COUNT(*) FROM CUFD WHERE TableID = '@WELRILIO_BNAS' AND AliasID = 'WELRILIO_OUT'"));
@@ -21,7 +21,6 @@ namespace CALLAZA.Tests
             Assert.NotEqual("0", l_client.Value("SELECT COUNT(*) FROM \"@WELRILIO_BSTR\""));
             Assert.NotEqual("0", l_client.Value("SELECT COUNT(*) FROM OUPT"));
             Assert.Equal("1", l_client.Value("SELECT COUNT(*) FROM OUDO WHERE Code = 'WELRILIO_BPPL'"));
-            string l_sLog = CALLAZA_Client.NewestLog(l_client);
             Assert.Contains("@WELRILIO_BNAS", File.ReadAllText(l_sLog));
             Assert.Contains("Restart the client", l_client.Do("close"));
             l_client.Restart();
@@ -37,8 +36,7 @@ namespace CALLAZA.Tests
             {
                 File.WriteAllText(l_sDef, l_sGood.Replace("name=\"WELRILIO_OUT\" description=\"Reports folder\" type=\"A\"", "name=\"WELRILIO_OUT\" description=\"Reports folder\" type=\"X\""));
                 CALLAZA_Client l_client = new CALLAZA_Client(false);
-                string l_sOut = l_client.Do("press CALLAZA_OS1A", "answer 1", "press 1");
-                Assert.True(CALLAZA_Client.WaitFor(() => File.ReadAllText(CALLAZA_Client.NewestLog(l_client)).Contains("ERROR")));
+                Assert.Contains("ERROR", File.ReadAllText(l_client.Upgrade()));
                 Assert.Equal("", l_client.Value("SELECT U_CALLAZA_SGCODE FROM \"@CALLAZA_ASEGMXX\""));
             }
             finally
