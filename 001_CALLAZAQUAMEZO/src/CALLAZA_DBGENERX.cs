@@ -1097,6 +1097,7 @@ namespace CALLAZA.QUAMEZO
         {
             try
             {
+                callaza_i_bStorno = false;
                 CALLAZA_m_SwitchItemEnable("1", false);
                 CALLAZA_m_SwitchItemEnable("2", false);
                 if (CALLAZA_p_AddOn.CALLAZA_p_CLCTestOK)
@@ -1422,6 +1423,10 @@ namespace CALLAZA.QUAMEZO
             }
             catch (Exception ex)
             {
+                CALLAZA_m_CloseLog();
+                CALLAZA_m_SwitchItemEnable("1", true);
+                CALLAZA_m_SwitchItemEnable("2", true);
+                CALLAZA_m_SwitchItemEnable("CALLAZA_BST", false);
                 CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
             }
         }
@@ -2140,8 +2145,11 @@ namespace CALLAZA.QUAMEZO
                     l_bResult = true;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                l_bResult = false;
+                CALLAZA.Base.UpgradeLog.CALLAZA_UpgradeLog.CALLAZA_m_WriteLog(callaza_i_swLog, callaza_i_clsAddOn, ex.Message);
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
             }
             finally
             {
