@@ -74,6 +74,7 @@ namespace CALLAZA.QUAMEZO
             if (callaza_i_tWaitingThread != null && callaza_i_tWaitingThread.IsAlive)
             {
                 callaza_i_tWaitingThread.Abort();
+                callaza_i_tWaitingThread.Join();
             }
 
             if (callaza_i_clsMainAddOn.CALLAZA_p_Segments.Count > 0)
