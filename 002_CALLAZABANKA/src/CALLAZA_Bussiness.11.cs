@@ -538,6 +538,9 @@ namespace CALLAZA.BANKA
                         case "SHA":
                             sVal = "3";
                             break;
+                        default:
+                            sVal = "";
+                            break;
                     }
 
                     sTmp = sTmp + sVal + sC;
