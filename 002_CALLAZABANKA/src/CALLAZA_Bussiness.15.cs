@@ -187,7 +187,7 @@ namespace CALLAZA.BANKA
 							sXml += "<ClrSysMmbId>";
 							sXml = sXml + "<MmbId>" + sValue + "</MmbId>";
 							sXml += "</ClrSysMmbId>";
-							sValue = htBPBank["name"].ToString();
+							sValue = this.CALLAZA_m_OcistiRetazecPreXML(htBPBank["name"].ToString());
 							sXml = sXml + "<Nm>" + sValue + "</Nm>";
 							sXml += "<PstlAdr>";
 							sValue = htBPBank["countrycode"].ToString();
@@ -203,11 +203,11 @@ namespace CALLAZA.BANKA
 						sXml += "<Cdtr>";
 						if (htBP["BNBU"].ToString().ToUpper() == "Y")
 						{
-							sValue = base.CALLAZA_m_PrekodujRetazec(this.CALLAZA_m_OcistiRetazecPreXML2(htBPBank["acctname"].ToString()).PadRight(iNameLen, ' ').Substring(0, iNameLen).Trim(), "", false);
+							sValue = base.CALLAZA_m_PrekodujRetazec(this.CALLAZA_m_OcistiRetazecPreXML2(htBPBank["acctname"].ToString().PadRight(iNameLen, ' ').Substring(0, iNameLen).Trim()), "", false);
 						}
 						else
 						{
-							sValue = base.CALLAZA_m_PrekodujRetazec(this.CALLAZA_m_OcistiRetazecPreXML2(drPayment["CardName"].ToString()).PadRight(iNameLen, ' ').Substring(0, iNameLen).Trim(), "", false);
+							sValue = base.CALLAZA_m_PrekodujRetazec(this.CALLAZA_m_OcistiRetazecPreXML2(drPayment["CardName"].ToString().PadRight(iNameLen, ' ').Substring(0, iNameLen).Trim()), "", false);
 						}
 						sXml = sXml + "<Nm>" + sValue + "</Nm>";
 						sXml += "<PstlAdr>";
