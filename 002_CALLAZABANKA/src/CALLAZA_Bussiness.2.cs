@@ -220,7 +220,7 @@ namespace CALLAZA.BANKA
 				callaza_l_sReturn = this.CALLAZA_m_GetFirstValueFromRecord(callaza_l_sSelect);
 				if (callaza_l_sReturn == "")
 				{
-					callaza_l_sReturn = callaza_a_sTableName;
+					callaza_l_sReturn = a_sColumnName;
 				}
 				else
 				{
@@ -229,7 +229,7 @@ namespace CALLAZA.BANKA
 			}
 			catch
 			{
-				callaza_l_sReturn = callaza_a_sTableName;
+				callaza_l_sReturn = a_sColumnName;
 			}
 			return callaza_l_sReturn;
 		}
