@@ -755,7 +755,7 @@ namespace CALLAZA.BANKA
                 CALLAZA_p_SboCompany.EndTransaction(SAPbobsCOM.BoWfTransOpt.wf_Commit);
                 callaza_l_bFileResult = true;
             }
-            catch
+            catch (Exception ex)
             {
                 try
                 {
@@ -769,6 +769,7 @@ namespace CALLAZA.BANKA
                 catch
                 {
                 }
+                CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
             }
             return callaza_l_bFileResult;
         }
