@@ -572,17 +572,17 @@ namespace CALLAZA.BANKA
                         text2 = text2.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23);
                         text = text + text2;
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(text, "", false));
-                        if (text3 != "")
+                        if (text3.Trim() != "")
                         {
                             text = "   " + text3;
                             writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(text, "", false));
                         }
-                        if (text4 != "")
+                        if (text4.Trim() != "")
                         {
                             text = "   " + text4;
                             writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(text, "", false));
                         }
-                        if (text5 != "")
+                        if (text5.Trim() != "")
                         {
                             text = "   " + text5;
                             writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(text, "", false));
