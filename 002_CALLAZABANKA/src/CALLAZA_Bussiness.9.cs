@@ -177,7 +177,7 @@ namespace CALLAZA.BANKA
                     //--------------------------------------------
                     sValue = ":32A:";
                     sValue1 = dtRow["DueDate"].ToString();
-                    sValue1 = sValue1.Substring(0, 4) + sValue1.Substring(4, 2) + sValue1.Substring(6, 2);
+                    sValue1 = sValue1.Substring(2, 2) + sValue1.Substring(4, 2) + sValue1.Substring(6, 2);
                     sValue += sValue1;
                     sValue1 = dtRow["DocCur"].ToString().PadRight(3, ' ').Substring(0, 3).ToUpper();                            
                     
