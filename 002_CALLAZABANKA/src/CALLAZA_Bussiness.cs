@@ -313,10 +313,11 @@ namespace CALLAZA.BANKA
         #region CALLAZA_m_ReadStandardMessages
         /// <summary>
         /// Fills the standard button and navigation texts from the language resources, using keys
-        /// _02 to _07 under this form name.
+        /// _01 to _07 under this form name.
         /// </summary>
         public override void CALLAZA_m_ReadStandardMessages()
         {
+            callaza_i_sMessageBOF = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_01");
             callaza_i_sMessageEOF = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_02");
             callaza_i_sMessageYes = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_03");
             callaza_i_sMessageNo = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_04");
@@ -457,6 +458,7 @@ namespace CALLAZA.BANKA
                 {
                     callaza_a_sAddress1 = callaza_a_sAddress2;
                     callaza_a_sAddress2 = callaza_a_sAddress3;
+                    callaza_a_sAddress3 = "";
                 }
                 if (callaza_a_sAddress2 == "")
                 {
