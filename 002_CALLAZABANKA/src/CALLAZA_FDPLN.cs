@@ -838,11 +838,16 @@ namespace CALLAZA.BANKA
 
                                                                             l_iOK++;
                                                                         }
+                                                                        else
+                                                                        {
+                                                                            l_iERR++;
+                                                                            l_htERR[l_dr[0].ToString()] = _sRptExportFileAvizo + "_" + callaza_i_sSeries.ToString() + "_" + l_dr[0].ToString() + "_" + l_sAVIZO + ".pdf";
+                                                                        }
                                                                     }
                                                                     catch (Exception e)
                                                                     {
                                                                         l_iERR++;
-                                                                        l_htERR.Add(l_dr[0].ToString(), e.Message);
+                                                                        l_htERR[l_dr[0].ToString()] = e.Message;
                                                                     }
                                                                 }
                                                                 callaza_i_sErrMsg = "";
@@ -1114,8 +1119,9 @@ namespace CALLAZA.BANKA
 
 
             }
-            catch
+            catch (Exception e)
             {
+                base.CALLAZA_p_SboApplication.MessageBox(e.Message, 1, "", "", "");
             }
 
             base.CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE(ref pVal, out BubbleEvent);
@@ -2113,8 +2119,7 @@ namespace CALLAZA.BANKA
                 }
                 if (l_sTemp.IndexOf("callaza_parameter##") > 0)
                 {
-                    l_sTemp = l_sTemp.Replace("'", "''");
-                    string l_sSelect = callaza_i_sSelectPLPR.Replace("callaza_parameter(select)", l_sTemp);
+                    string l_sSelect = callaza_i_sSelectPLPR.Replace("callaza_parameter(select)", l_sTemp.Replace("'", "''"));
                     string l_sT_Name = this.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(l_sSelect);
                     if (l_sT_Name != "")
                     {
@@ -2564,9 +2569,12 @@ namespace CALLAZA.BANKA
                     }
 
                 }
-                l_sSort = l_sSort.Substring(0, l_sSort.Length - 1);
+                if (l_sSort.Length > 0)
+                {
+                    l_sSort = l_sSort.Substring(0, l_sSort.Length - 1);
+                }
                 callaza_i_draMatrixFakt = callaza_i_dtMatrixFakt.Select("1=1", l_sSort);
-                this.callaza_i_dtMatrixFakt = callaza_i_draMatrixFakt.CopyToDataTable<DataRow>();
+                this.callaza_i_dtMatrixFakt = (callaza_i_draMatrixFakt.Length > 0 ? callaza_i_draMatrixFakt.CopyToDataTable<DataRow>() : callaza_i_dtMatrixFakt.Clone());
 
                 this.CALLAZA_p_Bussiness.CALLAZA_m_FillMatrixFromDataTable(base.CALLAZA_p_SboForm, ref callaza_i_sboMatrixFakt, ref callaza_i_dtMatrixFakt, false);
                 callaza_i_clsMatrixFakt = base.CALLAZA_p_Matrixes["CALLAZA_MFakt"];
@@ -2598,7 +2606,7 @@ namespace CALLAZA.BANKA
                 {
                     l_sSort = l_sSort.Replace("\"", "");
                     callaza_i_draMatrixFakt = callaza_i_dtMatrixFakt.Select("1=1", l_sSort);
-                    this.callaza_i_dtMatrixFakt = callaza_i_draMatrixFakt.CopyToDataTable<DataRow>();
+                    this.callaza_i_dtMatrixFakt = (callaza_i_draMatrixFakt.Length > 0 ? callaza_i_draMatrixFakt.CopyToDataTable<DataRow>() : callaza_i_dtMatrixFakt.Clone());
 
                     this.CALLAZA_p_Bussiness.CALLAZA_m_FillMatrixFromDataTable(base.CALLAZA_p_SboForm, ref callaza_i_sboMatrixFakt, ref callaza_i_dtMatrixFakt, false);
                     callaza_i_clsMatrixFakt = base.CALLAZA_p_Matrixes["CALLAZA_MFakt"];
@@ -3205,9 +3213,11 @@ namespace CALLAZA.BANKA
         private bool CALLAZA_m_Test()
         {
             bool l_bValidated = true;
+            bool l_bFormFrozen = false;
             try
             {
                 base.CALLAZA_p_SboForm.Freeze(true);
+                l_bFormFrozen = true;
 
                 bool l_bModified;
                 string l_sErrorRows20 = "";
@@ -3243,6 +3253,7 @@ namespace CALLAZA.BANKA
                 CALLAZA_p_Bussiness.CALLAZA_m_SetItemValue(base.CALLAZA_p_SboForm, "CALLAZA_ESumar", CALLAZA_p_Bussiness.CALLAZA_m_ConvertNumberSqlToSap(l_cAmount.ToString()));
 
                 base.CALLAZA_p_SboForm.Freeze(false);
+                l_bFormFrozen = false;
                 base.CALLAZA_p_SboForm.Update();
 
                 if (a_iInvalidIBAN > 0)
@@ -3259,7 +3270,7 @@ namespace CALLAZA.BANKA
                     callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", "\r\n" + l_sErrorRows20.Substring(1) + "\r\n");
                     l_bValidated = (base.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 2, CALLAZA_p_Bussiness.CALLAZA_p_MessageYes, CALLAZA_p_Bussiness.CALLAZA_p_MessageNo, "") == 1);
                 }
-                if(l_sErrorRows21!="")
+                if(l_bValidated && l_sErrorRows21!="")
                 {
                     callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_Test_02");
                     callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", "\r\n" + l_sErrorRows21.Substring(1) + "\r\n");
@@ -3268,6 +3279,10 @@ namespace CALLAZA.BANKA
             }
             catch (Exception e)
             {
+                if (l_bFormFrozen)
+                {
+                    base.CALLAZA_p_SboForm.Freeze(false);
+                }
                 throw e;
             }
             return l_bValidated == true;
@@ -3353,7 +3368,7 @@ namespace CALLAZA.BANKA
             }
             catch (Exception e)
             {
-                throw e;
+                base.CALLAZA_p_SboApplication.MessageBox(base.CALLAZA_p_FormName + ".CALLAZA_m_ThreadTlac: " + e.Message, 1, "", "", "");
             }
             finally
             {
