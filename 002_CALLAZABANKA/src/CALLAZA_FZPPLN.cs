@@ -193,6 +193,14 @@ namespace CALLAZA.BANKA
                             {
                                 try
                                 {
+                                    if (callaza_i_tPrintThread != null)
+                                    {
+                                        while (callaza_i_tPrintThread.IsAlive)
+                                        {
+                                            System.Threading.Thread.Sleep(1000);
+                                        }
+                                    }
+
                                     _sRptExportFile = "";
                                     callaza_i_sRptName = "";
                                     callaza_i_sRptLocation = "";
@@ -210,9 +218,9 @@ namespace CALLAZA.BANKA
                                         callaza_i_sRptName = "PrikazT";
                                     }
 
-                                    Thread t = new Thread(CALLAZA_m_ThreadTlac);
-                                    t.SetApartmentState(ApartmentState.STA);
-                                    t.Start();
+                                    callaza_i_tPrintThread = new Thread(CALLAZA_m_ThreadTlac);
+                                    callaza_i_tPrintThread.SetApartmentState(ApartmentState.STA);
+                                    callaza_i_tPrintThread.Start();
                                 }
                                 catch (Exception ex)
                                 {
@@ -316,11 +324,16 @@ namespace CALLAZA.BANKA
                                                                                             dr["NAME_TO"].ToString(), dr["EMAIL"].ToString(), dr[0].ToString(), "ContactPerson", iAttachments);
                                                                 iCnt = iCnt + 1;
                                                             }
+                                                            else
+                                                            {
+                                                                iCntErr = iCntErr + 1;
+                                                                ht[dr[0].ToString()] = _sRptExportFileAvizo + "_" + callaza_i_sID + "_" + dr[0] + "_" + _sAVIZO + ".pdf";
+                                                            }
                                                         }
                                                         catch (Exception ex)
                                                         {
                                                             iCntErr = iCntErr + 1;
-                                                            ht.Add(dr[0].ToString(), ex.Message);
+                                                            ht[dr[0].ToString()] = ex.Message;
                                                         }
                                                     }
 
@@ -444,9 +457,9 @@ namespace CALLAZA.BANKA
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // ignored
+                CALLAZA_p_SboApplication.MessageBox(CALLAZA_p_FormName + ".CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE: " + ex.Message);
             }
 
 
