@@ -112,10 +112,12 @@ namespace CALLAZA.Base.Bussiness
             {
                 if (callaza_a_bCrypted && CALLAZA_p_AddOn.CALLAZA_p_Sec)
                 {
-                    System.IO.FileStream msInputSquareE = new System.IO.FileStream(callaza_a_sFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                    sRetVal = CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG(callaza_a_sMode, msInputSquareE);
-                    msInputSquareE.Close();
-                    msInputSquareE.Dispose();
+                    using (System.IO.FileStream msInputSquareE = new System.IO.FileStream(callaza_a_sFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                    {
+                        sRetVal = CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG(callaza_a_sMode, msInputSquareE);
+                        msInputSquareE.Close();
+                        msInputSquareE.Dispose();
+                    }
                 }
                 else
                 {
@@ -373,7 +375,7 @@ namespace CALLAZA.Base.Bussiness
                 sPass = "";
                 callaza_a_clsItem.CALLAZA_p_ValueConverted = "";
             }
-            else if (callaza_a_iCharPressed >= 32 && sPass.Length <= iMaxLenght)
+            else if (callaza_a_iCharPressed >= 32 && sPass.Length < iMaxLenght)
             {
                 //Correct characters
                 sPass = sPass + cKeyChar.ToString();
