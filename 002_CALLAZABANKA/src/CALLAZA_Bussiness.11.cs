@@ -945,13 +945,13 @@ namespace CALLAZA.BANKA
                         //Meno
                         if (DMBPInfo["BNBU"].ToString().ToUpper() == "Y")
                         {
-                            // Names are capped at 70 characters after cleanup and
+                            // Names are capped at 70 characters before cleanup and
                             // CALLAZA_m_PrekodujRetazec.
-                            sVal = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(DMExtRow["acctname"].ToString()).PadRight(l2, ' ').Substring(0, l2).Trim(), "", false);
+                            sVal = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(DMExtRow["acctname"].ToString().PadRight(l2, ' ').Substring(0, l2).Trim()), "", false);
                         }
                         else
                         {
-                            sVal = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(dmrdr["CardName"].ToString()).PadRight(l2, ' ').Substring(0, l2).Trim(), "", false);
+                            sVal = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(dmrdr["CardName"].ToString().PadRight(l2, ' ').Substring(0, l2).Trim()), "", false);
                         }
                         sCRLF = sCRLF + "<Nm>" + sVal + "</Nm>";
 

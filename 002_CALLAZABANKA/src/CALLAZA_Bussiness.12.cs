@@ -237,11 +237,11 @@ namespace CALLAZA.BANKA
 
                         if (_bpinfo["BNBU"].ToString().ToUpper() == "Y")
                         {
-                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_bpbank["acctname"].ToString()).PadRight(_l_name, ' ').Substring(0, _l_name).Trim(), "", false);
+                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_bpbank["acctname"].ToString().PadRight(_l_name, ' ').Substring(0, _l_name).Trim()), "", false);
                         }
                         else
                         {
-                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_m_dt_line["CardName"].ToString()).PadRight(_l_name, ' ').Substring(0, _l_name).Trim(), "", false);
+                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_m_dt_line["CardName"].ToString().PadRight(_l_name, ' ').Substring(0, _l_name).Trim()), "", false);
                         }
 
                         _mycitytag += "<Nm>" + _sval + "</Nm>";
@@ -612,11 +612,11 @@ namespace CALLAZA.BANKA
 
                         if (_bpinfo["BNBU"].ToString().ToUpper() == "Y")
                         {
-                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_bpbank["acctname"].ToString()).PadRight(_l_name, ' ').Substring(0, _l_name).Trim(), "", false);
+                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_bpbank["acctname"].ToString().PadRight(_l_name, ' ').Substring(0, _l_name).Trim()), "", false);
                         }
                         else
                         {
-                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_m_dt_line["CardName"].ToString()).PadRight(_l_name, ' ').Substring(0, _l_name).Trim(), "", false);
+                            _sval = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(_m_dt_line["CardName"].ToString().PadRight(_l_name, ' ').Substring(0, _l_name).Trim()), "", false);
                         }
 
                         _mycitytag += "<Nm>" + _sval + "</Nm>";

@@ -732,7 +732,7 @@ namespace CALLAZA.BANKA
 
                         sPmtInfId1 = sPmtInfId1 + "<MmbId>" + sProm + "</MmbId>";
                         sPmtInfId1 = sPmtInfId1 + "</ClrSysMmbId>";
-                        sProm = htBPB["name"].ToString();
+                        sProm = CALLAZA_m_OcistiRetazecPreXML(htBPB["name"].ToString());
                         if (sProm != "")
                         {
                             sPmtInfId1 = sPmtInfId1 + "<Nm>" + sProm + "</Nm>";
@@ -748,14 +748,14 @@ namespace CALLAZA.BANKA
 
                         if (htBP["BNBU"].ToString().ToUpper() == "Y")
                         {
-                            sProm = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(htBPB["acctname"].ToString())
-                                .PadRight(HorizMaxLenSEPA, ' ').Substring(0, HorizMaxLenSEPA).Trim(),
+                            sProm = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(htBPB["acctname"].ToString()
+                                .PadRight(HorizMaxLenSEPA, ' ').Substring(0, HorizMaxLenSEPA).Trim()),
                                 "", false);
                         }
                         else
                         {
-                            sProm = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(dr["CardName"].ToString())
-                                .PadRight(HorizMaxLenSEPA, ' ').Substring(0, HorizMaxLenSEPA).Trim(),
+                            sProm = CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(dr["CardName"].ToString()
+                                .PadRight(HorizMaxLenSEPA, ' ').Substring(0, HorizMaxLenSEPA).Trim()),
                                 "", false);
                         }
                         sPmtInfId1 = sPmtInfId1 + "<Nm>" + sProm + "</Nm>";

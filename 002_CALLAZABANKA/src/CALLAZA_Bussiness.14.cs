@@ -269,11 +269,11 @@ namespace CALLAZA.BANKA
             // account name; otherwise the card name is used. Both are cut to 70 characters.
             if (callaza_l_htBPInfo["BNBU"].ToString().ToUpper() == "Y")
             {
-              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_htBPBankInfo["acctname"].ToString()).PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim(), "", false);
+              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_htBPBankInfo["acctname"].ToString().PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim()), "", false);
             }
             else
             {
-              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_drPLPR01["CardName"].ToString()).PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim(), "", false);
+              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_drPLPR01["CardName"].ToString().PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim()), "", false);
             }
             callaza_l_sMemo = callaza_l_sMemo + "<Nm>" + callaza_l_sPomTemp + "</Nm>";
             callaza_l_sMemo += "</Cdtr>";
@@ -713,11 +713,11 @@ namespace CALLAZA.BANKA
             callaza_l_sMemo += "<Cdtr>";
             if (callaza_l_htBPInfo["BNBU"].ToString().ToUpper() == "Y")
             {
-              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_htBPBankInfo["acctname"].ToString()).PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim(), "", false);
+              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_htBPBankInfo["acctname"].ToString().PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim()), "", false);
             }
             else
             {
-              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_drPLPR01["CardName"].ToString()).PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim(), "", false);
+              callaza_l_sPomTemp = base.CALLAZA_m_PrekodujRetazec(CALLAZA_m_OcistiRetazecPreXML2(callaza_l_drPLPR01["CardName"].ToString().PadRight(callaza_l_iMaxLenName, ' ').Substring(0, callaza_l_iMaxLenName).Trim()), "", false);
             }
             callaza_l_sMemo = callaza_l_sMemo + "<Nm>" + callaza_l_sPomTemp + "</Nm>";
 
