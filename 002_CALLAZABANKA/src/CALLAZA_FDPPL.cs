@@ -531,12 +531,17 @@ namespace CALLAZA.BANKA
                                                                                                          dr[0].ToString(), "ContactPerson", attCount);
                                                                         j++;
                                                                     }
+                                                                    else
+                                                                    {
+                                                                        k++;
+                                                                        htExFiles[dr[0].ToString()] = _sRptExportFileAvizo + "_" + callaza_i_sSeries.ToString() + "_" + dr[0].ToString() + "_" + sAvizo + ".pdf";
+                                                                    }
                                                                 }
                                                                 catch (Exception ex)
                                                                 {
                                                                     k++;
                                                                     //spracovať nie uspešné odoslanie
-                                                                    htExFiles.Add(dr[0].ToString(), ex.Message);
+                                                                    htExFiles[dr[0].ToString()] = ex.Message;
                                                                 }
                                                             }
                                                             callaza_i_sErrMsg = "";
@@ -667,8 +672,9 @@ namespace CALLAZA.BANKA
                         break;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                this.CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
             }
             finally
             {
@@ -1323,9 +1329,11 @@ namespace CALLAZA.BANKA
         private bool CALLAZA_m_Test()
         {
             bool bValid = true;
+            bool bFormFrozen = false;
             try
             {
                 this.CALLAZA_p_SboForm.Freeze(true);
+                bFormFrozen = true;
                 string sErrMsg2 = "";
                 int iInvalidIBAN = 0;
 
@@ -1354,6 +1362,7 @@ namespace CALLAZA.BANKA
 
 
                 this.CALLAZA_p_SboForm.Freeze(false);
+                bFormFrozen = false;
                 this.CALLAZA_p_SboForm.Update();
 
                 if (iInvalidIBAN > 0)
@@ -1375,6 +1384,10 @@ namespace CALLAZA.BANKA
             }
             catch (Exception ex)
             {
+                if (bFormFrozen)
+                {
+                    this.CALLAZA_p_SboForm.Freeze(false);
+                }
                 throw ex;
             }
             return bValid;
@@ -1705,7 +1718,7 @@ namespace CALLAZA.BANKA
             }
             catch (Exception ex)
             {
-                throw ex;
+                this.CALLAZA_p_SboApplication.MessageBox(this.CALLAZA_p_FormName + ".CALLAZA_m_ThreadTlac: " + ex.Message, 1, "", "", "");
             }
             finally
             {
@@ -1762,9 +1775,12 @@ namespace CALLAZA.BANKA
                         sSort += UDS1 + " " + Srt2 + ",";
                     }
                 }
-                sSort = sSort.Substring(0, sSort.Length - 1);
+                if (sSort.Length > 0)
+                {
+                    sSort = sSort.Substring(0, sSort.Length - 1);
+                }
                 callaza_i_draMatrixFakt = callaza_i_dtMatrixFakt.Select("1=1", sSort);
-                callaza_i_dtMatrixFakt = callaza_i_draMatrixFakt.CopyToDataTable();
+                callaza_i_dtMatrixFakt = (callaza_i_draMatrixFakt.Length > 0 ? callaza_i_draMatrixFakt.CopyToDataTable() : callaza_i_dtMatrixFakt.Clone());
                 CALLAZA_p_Bussiness.CALLAZA_m_FillMatrixFromDataTable(this.CALLAZA_p_SboForm, ref callaza_i_sboMatrixFakt, ref callaza_i_dtMatrixFakt, true);
                 callaza_i_clsMatrixFakt = CALLAZA_p_Matrixes[callaza_i_sMatrixFakt];
             }
