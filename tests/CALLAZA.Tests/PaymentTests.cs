@@ -36,20 +36,21 @@ namespace CALLAZA.Tests
             return callaza_i_client.Do("menu WELRILIO_KB_CALLAZA_FVPPL", "set CALLAZA_CMET PRIKAZ", "set CALLAZA_EDSOD 20261201", "set CALLAZA_EDSDO 20270131", "press 3", "show");
         }
 
-        /// <summary>The payment-order proposal for PRIKAZ (required date today), every row marked, the invalid ones left out
-        /// and the bank file confirmed. The numbers of 260002 and its down payment are typed as digits first (the sample
+        /// <summary>The payment-order proposal for PRIKAZ (required date today), every row marked, the invalid ones left out,
+        /// a foreign format's question on the domestic currency and the bank file confirmed. The numbers of 260002 and its down payment are typed as digits first (the sample
         /// has letters in them, which no variable symbol may have).</summary>
         private string Proposal()
         {
             callaza_i_client.Do("sql UPDATE OPCH SET NumAtCard = '2026077' WHERE DocNum = 260002", "sql UPDATE ODPO SET NumAtCard = '2026003' WHERE DocNum = 260201",
                 "menu WELRILIO_KB_CALLAZA_FVPLN", "set CALLAZA_CMet PRIKAZ", "set CALLAZA_EDatDo 20270131", "set CALLAZA_EDSpl " + DateTime.Today.ToString("yyyyMMdd"));
-            return callaza_i_client.Do("press 3", "press 5", "answer 1", "answer 1", "press 3");
+            return callaza_i_client.Do("press 3", "press 5", "answer 1", "answer 1", "answer 1", "press 3");
         }
 
         [Theory]
         [InlineData("S01", "PF{0:yyyyMMdd}PAIN001002.xml", "<Nm>Beta servis a.s.</Nm>", "<IBAN>SK4711000000002629876543</IBAN>", "<InstdAmt Ccy=\"EUR\">360.00</InstdAmt>", "/VS0002026077/", "<ReqdExctnDt>{0:yyyy-MM-dd}</ReqdExctnDt>")]
         [InlineData("K01", "PF{0:yyMMdd}002.dat", "2629876543 36000 0002026077", "AV:Beta servis a.s.", "86000 {0:ddMMyy}")]
-        [InlineData("M03", "PF{0:yyMMdd}02.SKI", "KI:BETA SERVIS A.S.", "UK: 2629876543", "KC:36000 ", "ZD:0002026077", "HD:11 {0:yyMMdd}")]
+        [InlineData("M03", "PF{0:yyMMdd}02.SKI", "KI:BETA SERVIS A.S.", "UK: 2629876543", "KC:36000 ", "ZD:0002026077", "HD:11 {0:yyMMdd}", "BRATISLAVA        \nUK:")]
+        [InlineData("M05", "PF{0:yyMMdd}02.CFA", ":32A:{0:yyMMdd}EUR360,00", ":59:/SK4711000000002629876543")]
         [InlineData("C04", "PFLCY-2620012345-{0:yyyyMMdd}-02.txt", "\"{0:ddMMyyyy}\",360.00,\"000000\",\"2629876543\",\"1100\",\"0308\",\"0002026077\"")]
         public void B5_BankFileOfEachFormatFamilyCarriesTheInvoicesUnderTheNextNumber(string callaza_a_sStructure, string callaza_a_sFile, params string[] callaza_a_asContent)
         {
@@ -62,6 +63,19 @@ namespace CALLAZA.Tests
             foreach (string l_sPart in callaza_a_asContent) Assert.Contains(string.Format(l_sPart, DateTime.Today), l_sContent);
             Assert.Equal("1|" + l_sFile, callaza_i_client.Value("SELECT U_WELRILIO_Finished || '|' || U_WELRILIO_OutFile FROM \"@WELRILIO_BABO1\" WHERE U_WELRILIO_DocNum = '260002'"));
             Assert.Equal("360", callaza_i_client.Value("SELECT U_WELRILIO_BAmP FROM PCH6 WHERE DocEntry = 2"));
+        }
+
+        [Fact]
+        public void B5_RowsRefusedAtTheFirstQuestionStayRefusedWhenTheSecondIsConfirmed()
+        {
+            string l_sDir = Method("S01");
+            string l_sOut = callaza_i_client.Do("sql UPDATE OPCH SET NumAtCard = '2026077/1' WHERE DocNum = 260002",
+                "menu WELRILIO_KB_CALLAZA_FVPLN", "set CALLAZA_CMet PRIKAZ", "set CALLAZA_EDatDo 20270131", "set CALLAZA_EDSpl " + DateTime.Today.ToString("yyyyMMdd"),
+                "press 3", "press 5", "answer 2", "answer 1", "press 3");
+            Assert.Contains("Continue with the other rows?", l_sOut);
+            Assert.DoesNotContain("was shortened", l_sOut);
+            Assert.Empty(Directory.GetFiles(l_sDir));
+            Assert.Equal("0", callaza_i_client.Value("SELECT COUNT(*) FROM \"@WELRILIO_BABO1\""));
         }
 
         [Fact]
