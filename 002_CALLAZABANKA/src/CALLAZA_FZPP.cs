@@ -205,9 +205,8 @@ namespace CALLAZA.BANKA
             }
             catch (Exception ex)
             {
-                string sDummy = ex.Message;
                 BubbleEvent = false;
-                CALLAZA_p_SboApplication.MessageBox(sDummy, 1, "", "", "");
+                CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
             }
 
             if (BubbleEvent) base.CALLAZA_m_ITEM_PRESSED_BeforeActionTRUE(ref pVal, out BubbleEvent);
