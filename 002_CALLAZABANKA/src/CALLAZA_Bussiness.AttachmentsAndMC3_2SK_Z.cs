@@ -78,24 +78,24 @@ namespace CALLAZA.BANKA
         /// </summary>
         private bool CALLAZA_m_CreateFile_MC3_2SK_Z(string callaza_a_sStrOut, string callaza_a_sPathOut, string callaza_a_sFileName, string callaza_a_sExt, int callaza_a_iLength, string callaza_a_sPayMethCod, bool callaza_a_bGroupPayments, string callaza_a_sSeries, out string callaza_a_sOutputFile)
         {
-            bool flag = false;
+            bool bResult = false;
             callaza_a_sOutputFile = "";
             StreamWriter writer = null;
             callaza_a_sExt = ".CFA";
             try
             {
                 string sSeries = callaza_a_sSeries.Replace("'", "''");
-                string str = this.callaza_i_sSelectPLPR_01.Replace("callaza_parameter(Series)", sSeries).Replace("callaza_parameter(Grouped)", callaza_a_bGroupPayments ? "1" : "0");
-                DataTable dataTable = base.CALLAZA_m_GetDataTable(str);
-                if ((dataTable != null) && (dataTable.Rows.Count == 1) && (dataTable.Columns.Count == 1) && (dataTable.Columns[0].ColumnName == "ERR"))
+                string sSelect = this.callaza_i_sSelectPLPR_01.Replace("callaza_parameter(Series)", sSeries).Replace("callaza_parameter(Grouped)", callaza_a_bGroupPayments ? "1" : "0");
+                DataTable dtPayments = base.CALLAZA_m_GetDataTable(sSelect);
+                if ((dtPayments != null) && (dtPayments.Rows.Count == 1) && (dtPayments.Columns.Count == 1) && (dtPayments.Columns[0].ColumnName == "ERR"))
                 {
-                    this.callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(this.callaza_i_clsAddOn.CALLAZA_p_AddOnCode, "CALLAZA_SP", dataTable.Rows[0][0].ToString()).Replace("%par1%", "\r\n");
+                    this.callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(this.callaza_i_clsAddOn.CALLAZA_p_AddOnCode, "CALLAZA_SP", dtPayments.Rows[0][0].ToString()).Replace("%par1%", "\r\n");
                     base.CALLAZA_p_SboApplication.MessageBox(this.callaza_i_sErrMsg, 1, "OK", "", "");
-                    return flag;
+                    return bResult;
                 }
                 if (!this.CALLAZA_m_GetNextFileNameDB(callaza_a_sStrOut, callaza_a_sPathOut, callaza_a_sFileName, callaza_a_sExt, callaza_a_iLength, callaza_a_sSeries, out callaza_a_sFileName))
                 {
-                    return flag;
+                    return bResult;
                 }
                 writer = new StreamWriter(callaza_a_sPathOut + callaza_a_sFileName + callaza_a_sExt, false, Encoding.GetEncoding(852));
                 callaza_a_sOutputFile = callaza_a_sPathOut + callaza_a_sFileName + callaza_a_sExt;
@@ -117,9 +117,9 @@ namespace CALLAZA.BANKA
                 line("");
                 line(":01:");
                 line(":02:" + base.CALLAZA_m_TransformNumberToString(base.CALLAZA_m_ParseDecimal(sTotal), 2, false).Replace(".", ",").PadRight(17, ' '));
-                line(":03:" + dataTable.Rows.Count.ToString().PadLeft(5, '0'));
-                string text = htMyBank["swift"].ToString().ToUpper();
-                line(":04:" + text.PadRight(text.Length <= 8 ? 8 : 11, ' '));
+                line(":03:" + dtPayments.Rows.Count.ToString().PadLeft(5, '0'));
+                string sValue = htMyBank["swift"].ToString().ToUpper();
+                line(":04:" + sValue.PadRight(sValue.Length <= 8 ? 8 : 11, ' '));
                 line(":05:" + sCompany);
                 foreach (string a in address)
                 {
@@ -127,18 +127,18 @@ namespace CALLAZA.BANKA
                 }
                 line(":07:" + callaza_a_sFileName + callaza_a_sExt);
 
-                int num = 0;
-                foreach (DataRow row in dataTable.Rows)
+                int iRecord = 0;
+                foreach (DataRow row in dtPayments.Rows)
                 {
-                    num++;
+                    iRecord++;
                     Hashtable htBP = this.CALLAZA_m_GetBPInfo(row["CardCode"].ToString());
                     Hashtable htBPBank = this.CALLAZA_m_GetBPBankInfo(row);
-                    text = htBPBank["swift"].ToString().ToUpper();
-                    text = text.Length <= 8 ? text.PadRight(8, 'X') + "AXXX" : text.PadRight(11, 'X').Substring(0, 8) + "A" + text.PadRight(11, 'X').Substring(8, 3);
-                    line((num == 1 ? "" : "-}$") + "{1:F01" + htMyBank["bankcode"].ToString().PadLeft(4, '0').Substring(0, 4) + "XXXXAXXX0001000001}{2:I100" + text + "N1}{4:");
+                    sValue = htBPBank["swift"].ToString().ToUpper();
+                    sValue = sValue.Length <= 8 ? sValue.PadRight(8, 'X') + "AXXX" : sValue.PadRight(11, 'X').Substring(0, 8) + "A" + sValue.PadRight(11, 'X').Substring(8, 3);
+                    line((iRecord == 1 ? "" : "-}$") + "{1:F01" + htMyBank["bankcode"].ToString().PadLeft(4, '0').Substring(0, 4) + "XXXXAXXX0001000001}{2:I100" + sValue + "N1}{4:");
                     line(":20:" + row["Avizo"].ToString().PadRight(16, ' ').Substring(0, 16));
-                    text = row["DueDate"].ToString();
-                    line(":32A:" + text.Substring(2, 6) + row["DocCur"].ToString().PadRight(3, ' ').Substring(0, 3).ToUpper()
+                    sValue = row["DueDate"].ToString();
+                    line(":32A:" + sValue.Substring(2, 6) + row["DocCur"].ToString().PadRight(3, ' ').Substring(0, 3).ToUpper()
                          + base.CALLAZA_m_TransformNumberToString(base.CALLAZA_m_ParseDecimal(row["Amount"].ToString()), 2, false).Replace(".", ","));
                     line(":50:" + sCompany);
                     foreach (string a in address)
@@ -148,22 +148,22 @@ namespace CALLAZA.BANKA
                     // own account as the special statement gives it ("prefix-number" without leading zeros)
                     line(":52D:" + sMyAccount);
                     line(row["Charges"].ToString() == "BN2" ? "0000000000000000" : sMyAccount);
-                    text = row["DocCur"].ToString().PadRight(3, ' ').Substring(0, 3).ToUpper();
-                    line(text + " " + text);
+                    sValue = row["DocCur"].ToString().PadRight(3, ' ').Substring(0, 3).ToUpper();
+                    line(sValue + " " + sValue);
                     line((row["ConsSym"].ToString() != "" ? row["ConsSym"].ToString().PadLeft(4, '0').Substring(1, 3) : "120") + " "
                          + htBP["countrycode"].ToString().PadRight(2, ' ').Substring(0, 2).ToUpper() + " "
                          + htBPBank["countrycode"].ToString().PadRight(2, ' ').Substring(0, 2).ToUpper());
-                    text = htBPBank["swift"].ToString().ToUpper();
-                    line(":57A:" + text.PadRight(text.Length <= 8 ? 8 : 11, ' '));
-                    text = htBPBank["name"].ToString().ToUpper();
-                    line(":57D:" + (text.Length > 35 ? text.Substring(0, 35) : text));
-                    if (text.Length > 35) line(cut(text.Substring(35), 35));
+                    sValue = htBPBank["swift"].ToString().ToUpper();
+                    line(":57A:" + sValue.PadRight(sValue.Length <= 8 ? 8 : 11, ' '));
+                    sValue = htBPBank["name"].ToString().ToUpper();
+                    line(":57D:" + (sValue.Length > 35 ? sValue.Substring(0, 35) : sValue));
+                    if (sValue.Length > 35) line(cut(sValue.Substring(35), 35));
                     if (cut(htBPBank["street"].ToString(), 35) != "") line(cut(htBPBank["street"].ToString(), 35));
                     if (cut(htBPBank["city"].ToString(), 35) != "") line(cut(htBPBank["city"].ToString(), 35));
                     line(":59:/" + row["IBAN"].ToString().Replace(" ", "").ToUpper());
-                    text = (htBP["BNBU"].ToString().ToUpper() == "Y" ? htBPBank["acctname"] : htBP["name"]).ToString().ToUpper();
-                    line(text.Length > 35 ? text.Substring(0, 35) : text);
-                    if (text.Length > 35) line(cut(text.Substring(35), 35));
+                    sValue = (htBP["BNBU"].ToString().ToUpper() == "Y" ? htBPBank["acctname"] : htBP["name"]).ToString().ToUpper();
+                    line(sValue.Length > 35 ? sValue.Substring(0, 35) : sValue);
+                    if (sValue.Length > 35) line(cut(sValue.Substring(35), 35));
                     if (cut(htBP["street"].ToString(), 35) != "") line(cut(htBP["street"].ToString(), 35));
                     if (cut(htBP["city"].ToString(), 35) != "") line(cut(htBP["city"].ToString(), 35));
 
@@ -171,15 +171,15 @@ namespace CALLAZA.BANKA
                     ArrayList alRef = new ArrayList();
                     if (callaza_a_bGroupPayments)
                     {
-                        str = this.callaza_i_sSelectMC3_2_06.Replace("callaza_parameter(Series)", sSeries);
+                        sSelect = this.callaza_i_sSelectMC3_2_06.Replace("callaza_parameter(Series)", sSeries);
                         foreach (string col in new string[] { "CardCode", "DueDate", "IBAN", "DocCur" })
                         {
-                            str = str.Replace("callaza_parameter(" + col + ")", row[col].ToString().Replace("'", "''"));
+                            sSelect = sSelect.Replace("callaza_parameter(" + col + ")", row[col].ToString().Replace("'", "''"));
                         }
-                        foreach (DataRow drRef in base.CALLAZA_m_GetDataTable(str).Rows)
+                        foreach (DataRow drRef in base.CALLAZA_m_GetDataTable(sSelect).Rows)
                         {
-                            text = (drRef["RefNum"].ToString().Trim() != "" ? drRef["RefNum"] : drRef["VarSym"]).ToString().Trim();
-                            if (text != "" && alRef.Count < 4 && !alRef.Contains(text)) alRef.Add(text);
+                            sValue = (drRef["RefNum"].ToString().Trim() != "" ? drRef["RefNum"] : drRef["VarSym"]).ToString().Trim();
+                            if (sValue != "" && alRef.Count < 4 && !alRef.Contains(sValue)) alRef.Add(sValue);
                         }
                     }
                     if (alRef.Count < 2)
@@ -189,14 +189,14 @@ namespace CALLAZA.BANKA
                     }
                     for (int i = 0; i < alRef.Count; i++)
                     {
-                        text = alRef[i].ToString();
-                        line((i == 0 ? ":70:" : "") + (text.Length > 35 ? text.Substring(0, 35) : text));
+                        sValue = alRef[i].ToString();
+                        line((i == 0 ? ":70:" : "") + (sValue.Length > 35 ? sValue.Substring(0, 35) : sValue));
                     }
                     line(":71A:" + row["Charges"].ToString().PadRight(3, ' ').Substring(0, 3).ToUpper());
                     line(":72:01 00 00 00");
                     line("".PadRight(35, ' '));
                     line((row["Pozn"].ToString() != "" ? row["Pozn"].ToString() : row["VarSym"].ToString()).PadRight(35, ' '));
-                    if (num == dataTable.Rows.Count)
+                    if (iRecord == dtPayments.Rows.Count)
                     {
                         line("-}");
                     }
@@ -204,7 +204,7 @@ namespace CALLAZA.BANKA
                 writer.Flush();
                 writer.Close();
                 File.SetAttributes(callaza_a_sOutputFile, FileAttributes.ReadOnly | FileAttributes.Archive);
-                flag = true;
+                bResult = true;
             }
             catch (Exception exception)
             {
@@ -231,7 +231,7 @@ namespace CALLAZA.BANKA
                 }
                 base.CALLAZA_p_SboApplication.MessageBox(exception.Message, 1, "", "", "");
             }
-            return flag;
+            return bResult;
         }
         #endregion
     }
