@@ -22,9 +22,9 @@ namespace CALLAZA.BANKA
             SAPbouiCOM.Columns columns = null;
             SAPbouiCOM.UserDataSources userDataSources = null;
             SAPbouiCOM.UserDataSource userDataSource = null;
-            ArrayList arrayList1 = new ArrayList();
-            ArrayList arrayList2 = new ArrayList();
-            ArrayList arrayList3 = new ArrayList();
+            ArrayList alColumns = new ArrayList();
+            ArrayList alDataSources = new ArrayList();
+            ArrayList alAliases = new ArrayList();
             try
             {
                 // This runs before any value is turned into text, because the DataRow ToString
@@ -40,44 +40,44 @@ namespace CALLAZA.BANKA
                     callaza_a_sboMatrix.AddRow(callaza_a_dtData.Rows.Count, -1);
                     userDataSources = callaza_a_sboForm.DataSources.UserDataSources;
                     columns = callaza_a_sboMatrix.Columns;
-                    string str = "";
+                    string sAlias = "";
                     foreach (SAPbouiCOM.Column column in columns)
                     {
                         if (column.DataBind.DataBound)
                         {
-                            str = column.DataBind.Alias;
-                            if ((callaza_a_dtData.Columns.Contains(str)))
+                            sAlias = column.DataBind.Alias;
+                            if ((callaza_a_dtData.Columns.Contains(sAlias)))
                             {
-                                userDataSource = userDataSources.Item(str);
+                                userDataSource = userDataSources.Item(sAlias);
                                 // These three lists stay parallel: one position in each refers to
                                 // the same column, data source and alias.
-                                arrayList1.Add(column);
-                                arrayList3.Add(str);
-                                arrayList2.Add(userDataSource);
+                                alColumns.Add(column);
+                                alAliases.Add(sAlias);
+                                alDataSources.Add(userDataSource);
                             }
                         }
                     }
                     int index = -1;
                     checked
                     {
-                        foreach (DataRow callazaAData in callaza_a_dtData.Rows)
+                        foreach (DataRow drData in callaza_a_dtData.Rows)
                         {
                             ++index;
                             // GetLineData loads the line into the data sources, and SetLineData
                             // below writes them back. The line shows nothing new until SetLineData
                             // runs.
                             callaza_a_sboMatrix.GetLineData(index + 1);
-                            foreach (SAPbouiCOM.Column column in arrayList1)
+                            foreach (SAPbouiCOM.Column column in alColumns)
                             {
-                                int num2 = arrayList1.IndexOf(column);
-                                userDataSource = (UserDataSource)arrayList2[num2];
+                                int iColumn = alColumns.IndexOf(column);
+                                userDataSource = (UserDataSource)alDataSources[iColumn];
                                 if (a_bNumerate && column.Title == "#")
                                 {
                                     userDataSource.ValueEx = (index + 1).ToString();
                                 }
-                                else if (callazaAData[arrayList3[num2].ToString()].ToString() != "")
+                                else if (drData[alAliases[iColumn].ToString()].ToString() != "")
                                 {
-                                    userDataSource.ValueEx = callazaAData[arrayList3[num2].ToString()].ToString();
+                                    userDataSource.ValueEx = drData[alAliases[iColumn].ToString()].ToString();
                                 }
                                 else
                                 {
@@ -113,9 +113,9 @@ namespace CALLAZA.BANKA
                     Marshal.ReleaseComObject(userDataSources);
                     userDataSources = null;
                 }
-                arrayList1 = null;
-                arrayList2 = null;
-                arrayList3 = null;
+                alColumns = null;
+                alDataSources = null;
+                alAliases = null;
                 GC.Collect();
             }
         }
@@ -125,9 +125,9 @@ namespace CALLAZA.BANKA
             SAPbouiCOM.Columns columns = null;
             SAPbouiCOM.UserDataSources userDataSources = null;
             SAPbouiCOM.UserDataSource userDataSource = null;
-            ArrayList arrayList1 = new ArrayList();
-            ArrayList arrayList2 = new ArrayList();
-            ArrayList arrayList3 = new ArrayList();
+            ArrayList alColumns = new ArrayList();
+            ArrayList alDataSources = new ArrayList();
+            ArrayList alAliases = new ArrayList();
             try
             {
                 checked
@@ -141,18 +141,18 @@ namespace CALLAZA.BANKA
                     {
                         userDataSources = callaza_a_sboForm.DataSources.UserDataSources;
                         columns = callaza_a_sboMatrix.Columns;
-                        string str = "";
+                        string sAlias = "";
                         foreach (SAPbouiCOM.Column column in columns)
                         {
                             if (column.DataBind.DataBound)
                             {
-                                str = column.DataBind.Alias;
-                                if ((callaza_a_dtData.Columns.Contains(str)))
+                                sAlias = column.DataBind.Alias;
+                                if ((callaza_a_dtData.Columns.Contains(sAlias)))
                                 {
-                                    userDataSource = userDataSources.Item(str);
-                                    arrayList1.Add(column);
-                                    arrayList3.Add(str);
-                                    arrayList2.Add(userDataSource);
+                                    userDataSource = userDataSources.Item(sAlias);
+                                    alColumns.Add(column);
+                                    alAliases.Add(sAlias);
+                                    alDataSources.Add(userDataSource);
                                 }
                             }
                         }
@@ -163,10 +163,10 @@ namespace CALLAZA.BANKA
                         {
                             callaza_a_sboMatrix.GetLineData(index);
                             DataRow row = callaza_a_dtData.NewRow();
-                            foreach (SAPbouiCOM.Column column in arrayList1)
+                            foreach (SAPbouiCOM.Column column in alColumns)
                             {
-                                int num2 = arrayList1.IndexOf(column);
-                                userDataSource = (UserDataSource)arrayList2[num2];
+                                int iColumn = alColumns.IndexOf(column);
+                                userDataSource = (UserDataSource)alDataSources[iColumn];
                                 if (!a_bNumerate || !(column.Title == "#"))
                                 {
                                     // Empty text becomes DBNull, because assigning "" to a numeric
@@ -175,11 +175,11 @@ namespace CALLAZA.BANKA
                                     {
                                         // Non-empty text is converted to the column's type. Text
                                         // that cannot be converted throws.
-                                        row[arrayList3[num2].ToString()] = userDataSource.ValueEx;
+                                        row[alAliases[iColumn].ToString()] = userDataSource.ValueEx;
                                     }
                                     else
                                     {
-                                        row[arrayList3[num2].ToString()] = DBNull.Value;
+                                        row[alAliases[iColumn].ToString()] = DBNull.Value;
                                     }
                                 }
                             }
@@ -211,9 +211,9 @@ namespace CALLAZA.BANKA
                     Marshal.ReleaseComObject(userDataSources);
                     userDataSources = null;
                 }
-                arrayList1 = null;
-                arrayList2 = null;
-                arrayList3 = null;
+                alColumns = null;
+                alDataSources = null;
+                alAliases = null;
                 GC.Collect();
             }
         }
@@ -224,24 +224,24 @@ namespace CALLAZA.BANKA
         /// </summary>
         public string CALLAZA_m_GetISOCurrCod(string a_sKey, out string a_sErrMsg)
         {
-            string str1 = "";
+            string sISOCurrCod = "";
             a_sErrMsg = "";
             try
             {
                 // Quotes are doubled so the key can sit inside a quoted SQL literal. A null key is
                 // treated as "".
                 string sSql = this.callaza_i_sSelecISOCurrCod.Replace("callaza_parameter1", (a_sKey ?? "").Replace("'", "''"));
-                string str2 = this.CALLAZA_m_GetFirstValueFromRecord(sSql);
-                if (str2 == "")
+                string sValue = this.CALLAZA_m_GetFirstValueFromRecord(sSql);
+                if (sValue == "")
                     a_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_GetISOCurrCod_01");
                 else
-                    str1 = str2;
+                    sISOCurrCod = sValue;
             }
             catch (Exception ex)
             {
                 a_sErrMsg = ex.Message;
             }
-            return str1;
+            return sISOCurrCod;
         }
 
         /// <summary>
@@ -267,18 +267,18 @@ namespace CALLAZA.BANKA
         /// </summary>
         public int m_ExistsUserColumns(string a_sTable, string a_sColumns)
         {
-            int num1 = 0;
+            int iCount = 0;
             try
             {
                 string sSql = "SELECT COUNT(*) FROM \"CUFD\" WHERE \"TableID\"='callaza_parameter(table)' AND \"AliasID\" IN (callaza_parameter(column))";
-                string str = sSql.Replace("callaza_parameter(table)", (a_sTable ?? "").Replace("'", "''")).Replace("callaza_parameter(column)", a_sColumns);
-                num1 = base.CALLAZA_m_ParseInt(base.CALLAZA_m_GetFirstValueFromRecord(str));
+                string sSelect = sSql.Replace("callaza_parameter(table)", (a_sTable ?? "").Replace("'", "''")).Replace("callaza_parameter(column)", a_sColumns);
+                iCount = base.CALLAZA_m_ParseInt(base.CALLAZA_m_GetFirstValueFromRecord(sSelect));
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return num1;
+            return iCount;
         }
 
         /// <summary>
@@ -288,14 +288,14 @@ namespace CALLAZA.BANKA
         /// </summary>
         private ArrayList m_GetZlozenka(DataRow a_drPlatby)
         {
-            ArrayList arrayList = new ArrayList();
+            ArrayList alLines = new ArrayList();
             DataTable dataTable = null;
             try
             {
                 if (a_drPlatby.Table.Columns.Contains("id"))
                 {
-                    string str = this.callaza_i_sSelectCiti_01.Replace("callaza_parameter(id)", a_drPlatby["id"].ToString().Replace("'", "''"));
-                    dataTable = this.CALLAZA_m_GetDataTable(str, true);
+                    string sSelect = this.callaza_i_sSelectCiti_01.Replace("callaza_parameter(id)", a_drPlatby["id"].ToString().Replace("'", "''"));
+                    dataTable = this.CALLAZA_m_GetDataTable(sSelect, true);
                     if (dataTable != null && dataTable.Rows.Count > 0)
                     {
                         checked
@@ -304,7 +304,7 @@ namespace CALLAZA.BANKA
                             // 40-character value keeps its first 35 characters, then it is
                             // trimmed. The query must return at least four columns.
                             for (int index = 0; index <= 3; ++index)
-                                arrayList.Add(dataTable.Rows[0][index].ToString().PadRight(35, ' ').Substring(0, 35).Trim());
+                                alLines.Add(dataTable.Rows[0][index].ToString().PadRight(35, ' ').Substring(0, 35).Trim());
                         }
                     }
                     else
@@ -312,7 +312,7 @@ namespace CALLAZA.BANKA
                         checked
                         {
                             for (int index = 0; index <= 3; ++index)
-                                arrayList.Add("");
+                                alLines.Add("");
                         }
                     }
                 }
@@ -325,7 +325,7 @@ namespace CALLAZA.BANKA
             {
                 this.CALLAZA_m_ReleaseDataTable(dataTable);
             }
-            return arrayList;
+            return alLines;
         }
 
         /// <summary>
@@ -335,23 +335,23 @@ namespace CALLAZA.BANKA
         /// </summary>
         private Hashtable CALLAZA_m_CompanyAddresseADM1()
         {
-            Hashtable hashtable = new Hashtable();
-            hashtable.Add("zipcode", "");
-            hashtable.Add("city", "");
+            Hashtable htAddress = new Hashtable();
+            htAddress.Add("zipcode", "");
+            htAddress.Add("city", "");
             try
             {
                 DataTable dataTable = this.CALLAZA_m_GetDataTable(this.callaza_i_sSelectCompanyAddresse);
                 if (dataTable.Rows.Count > 0)
                 {
-                    hashtable["zipcode"] = dataTable.Rows[0]["zipcode"];
-                    hashtable["city"] = dataTable.Rows[0]["city"];
+                    htAddress["zipcode"] = dataTable.Rows[0]["zipcode"];
+                    htAddress["city"] = dataTable.Rows[0]["city"];
                 }
             }
             catch (Exception ex)
             {
                 this.CALLAZA_p_SboApplication.MessageBox(ex.Message, 1, "", "", "");
             }
-            return hashtable;
+            return htAddress;
         }
     }
 }
