@@ -644,8 +644,8 @@ namespace CALLAZA.BANKA
             string SQL;
             string sSeriesSql = (callaza_a_sSeries ?? "").Replace("'", "''");
 
-            DataTable table = null;
-            DataTable table2 = null;
+            DataTable dtDueDates = null;
+            DataTable dtPayments = null;
 
             int n = 0;
             string scin;
@@ -654,27 +654,27 @@ namespace CALLAZA.BANKA
 
             try
             {
-                // Three queries are run for the same series: table2 holds the payments, table the
-                // due-date groups, and the third returns the control sum. Only table2 is checked
+                // Three queries are run for the same series: dtPayments holds the payments, dtDueDates the
+                // due-date groups, and the third returns the control sum. Only dtPayments is checked
                 // for an ERR result.
                 SQL = callaza_i_sSelectPLPR_01.Replace("callaza_parameter(Series)", sSeriesSql);
                 SQL = SQL.Replace("callaza_parameter(Grouped)", callaza_a_bGroupPayments ? "1" : "0");
-                table2 = CALLAZA_m_GetDataTable(SQL);
+                dtPayments = CALLAZA_m_GetDataTable(SQL);
 
                 SQL = callaza_i_sSelectSepa_01.Replace("callaza_parameter(Series)", sSeriesSql);
-                table = CALLAZA_m_GetDataTable(SQL);
+                dtDueDates = CALLAZA_m_GetDataTable(SQL);
 
                 SQL = callaza_i_sSelectSepa_02.Replace("callaza_parameter(Series)", sSeriesSql);
                 nCtrlSum = CALLAZA_m_ParseDecimal(CALLAZA_m_GetFirstValueFromRecord(SQL));
 
                 //BANKA - hlavna banka prikaznika
-                if (table2 != null)
+                if (dtPayments != null)
                 {
-                    if (table2.Rows.Count == 1 && table2.Columns.Count == 1)
+                    if (dtPayments.Rows.Count == 1 && dtPayments.Columns.Count == 1)
                     {
-                        if (table2.Columns[0].ColumnName == "ERR")
+                        if (dtPayments.Columns[0].ColumnName == "ERR")
                         {
-                            string errCode = table2.Rows[0][0].ToString();
+                            string errCode = dtPayments.Rows[0][0].ToString();
                             callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, "CALLAZA_SP", errCode);
                             //->Ak mame parameter
                             callaza_i_sErrMsg = callaza_i_sErrMsg.Replace("%par1%", "\r\n");
@@ -777,7 +777,7 @@ namespace CALLAZA.BANKA
                 // NbOfTxs counts every row of table2. CtrlSum comes from its own query rather than
                 // being summed here, so it matches the amounts written below only if both queries
                 // select the same payments.
-                sVal = table2.Rows.Count.ToString();
+                sVal = dtPayments.Rows.Count.ToString();
                 sCRLF = sCRLF + "<NbOfTxs>" + sVal + "</NbOfTxs>";
 
                 sVal = CALLAZA_m_TransformNumberToString(nCtrlSum, 2);
@@ -834,7 +834,7 @@ namespace CALLAZA.BANKA
                 sTmp = "";
 
                 // priebeh
-                foreach (DataRow dmrdr0 in table.Rows)
+                foreach (DataRow dmrdr0 in dtDueDates.Rows)
                 {
                     n++;
 
@@ -851,7 +851,7 @@ namespace CALLAZA.BANKA
                     iId = 0;
                     // Selects the payments whose DueDate text equals this group's due date, so
                     // each PmtInf holds one execution date. iId restarts at 1 for every group.
-                    foreach (DataRow dmrdr in table2.Select("DueDate='" + scin + "'"))
+                    foreach (DataRow dmrdr in dtPayments.Select("DueDate='" + scin + "'"))
                     {
                         iId++;
 
@@ -1129,8 +1129,8 @@ namespace CALLAZA.BANKA
             {
                 // Both tables are released on every exit, including the early return after an ERR
                 // result.
-                CALLAZA_m_ReleaseDataTable(table2);
-                CALLAZA_m_ReleaseDataTable(table);
+                CALLAZA_m_ReleaseDataTable(dtPayments);
+                CALLAZA_m_ReleaseDataTable(dtDueDates);
             }
             return Result;
         }
