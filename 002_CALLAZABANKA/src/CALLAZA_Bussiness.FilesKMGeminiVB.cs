@@ -492,7 +492,7 @@ namespace CALLAZA.BANKA {
             try {
                 int i_lineCounter = 0;
                 DataTable dtPlatby = new DataTable();
-                string st_lineOut, st_help, str;
+                string st_lineOut, st_help, st_value;
                 DataTable dt_platby;
 
                 if (callaza_a_bGroupPayments) {
@@ -553,22 +553,22 @@ namespace CALLAZA.BANKA {
                         st_help = dr_detaily["DueDate"].ToString();
                         st_lineOut += st_help;
 
-                        str = BpBankInfo["name"].ToString();
-                        st_help = str.PadRight(35, Char.Parse(" ")).Substring(0, 35);
+                        st_value = BpBankInfo["name"].ToString();
+                        st_help = st_value.PadRight(35, Char.Parse(" ")).Substring(0, 35);
                         st_lineOut += st_help;
 
-                        str = BpBankInfo["street"].ToString();
-                        st_help = str.PadRight(35, Char.Parse(" ")).Substring(0, 35);
+                        st_value = BpBankInfo["street"].ToString();
+                        st_help = st_value.PadRight(35, Char.Parse(" ")).Substring(0, 35);
                         st_lineOut += st_help;
 
-                        str = BpBankInfo["city"].ToString().Trim();
+                        st_value = BpBankInfo["city"].ToString().Trim();
                         // A city that is blank after trimming falls back to the bank branch.
-                        str = str == "" ? BpBankInfo["branch"].ToString() : str;
-                        st_help = str.PadRight(35, Char.Parse(" ")).Substring(0, 35);
+                        st_value = st_value == "" ? BpBankInfo["branch"].ToString() : st_value;
+                        st_help = st_value.PadRight(35, Char.Parse(" ")).Substring(0, 35);
                         st_lineOut += st_help;
 
-                        str = BpBankInfo["country"].ToString();
-                        st_help = str.PadRight(35, Char.Parse(" ")).Substring(0, 35);
+                        st_value = BpBankInfo["country"].ToString();
+                        st_help = st_value.PadRight(35, Char.Parse(" ")).Substring(0, 35);
                         st_lineOut += st_help;
                     }
 
@@ -651,8 +651,8 @@ namespace CALLAZA.BANKA {
                     st_lineOut += st_help;
 
                     //Pole 78: Číslo účtu příjemce (34)        IBAN
-                    str = dr_detaily["IBAN"].ToString().Replace(" ", ""); //Gemini nechce medzery v IBANe.
-                    st_help = str.ToString().PadRight(34, Char.Parse(" ")).Substring(0, 34);
+                    st_value = dr_detaily["IBAN"].ToString().Replace(" ", ""); //Gemini nechce medzery v IBANe.
+                    st_help = st_value.ToString().PadRight(34, Char.Parse(" ")).Substring(0, 34);
                     st_lineOut += st_help;
 
                     //Pole 81: Poplatky (3)
@@ -676,12 +676,12 @@ namespace CALLAZA.BANKA {
 
                     //Pole 87: Země příjemce (2)
                     if (callaza_a_sStrOut == "G03O" || callaza_a_sStrOut == "G04O") {
-                        str = BpBankInfo["countrycode"].ToString();
-                        st_help = str.PadRight(2, Char.Parse(" ")).Substring(0, 2);
+                        st_value = BpBankInfo["countrycode"].ToString();
+                        st_help = st_value.PadRight(2, Char.Parse(" ")).Substring(0, 2);
                     }
                     else {
-                        str = htBPInfo["countrycode"].ToString();
-                        st_help = str.PadRight(2, Char.Parse(" ")).Substring(0, 2);
+                        st_value = htBPInfo["countrycode"].ToString();
+                        st_help = st_value.PadRight(2, Char.Parse(" ")).Substring(0, 2);
                     }
                     st_lineOut += st_help;
 
