@@ -17,36 +17,36 @@ namespace CALLAZA.BANKA
         /// </summary>
         public static bool CALLAZA_m_ExecBatch(CALLAZA_AddOn callaza_a_clsAddOn, CALLAZA.Base.Form.CALLAZA_Form callaza_a_ParentObject, out string callaza_a_sErrorMessage)
         {
-            bool flag = true;
+            bool bResult = true;
             callaza_a_sErrorMessage = "";
             CALLAZA_DBEXEC.callaza_i_clsAddOn = callaza_a_clsAddOn;
             CALLAZA_DBEXEC.callaza_i_clsParentForm = callaza_a_ParentObject;
-            string str1 = CALLAZA_DBEXEC.callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_DBEXEC.callaza_i_clsParentForm.CALLAZA_p_SqlSourceFileName, 100);
-            if (str1 != "")
+            string sSelect = CALLAZA_DBEXEC.callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetSelectFromXml(CALLAZA_DBEXEC.callaza_i_clsParentForm.CALLAZA_p_SqlSourceFileName, 100);
+            if (sSelect != "")
             {
                 // parameter0 uses PrefixNamespace2 when it is non-empty, otherwise
                 // PrefixNamespace.
-                string str2 = str1.Replace("callaza_parameter0", callaza_a_clsAddOn.CALLAZA_p_PrefixNamespace2 != "" ? callaza_a_clsAddOn.CALLAZA_p_PrefixNamespace2 : callaza_a_clsAddOn.CALLAZA_p_PrefixNamespace);
+                string sSelectNamespace = sSelect.Replace("callaza_parameter0", callaza_a_clsAddOn.CALLAZA_p_PrefixNamespace2 != "" ? callaza_a_clsAddOn.CALLAZA_p_PrefixNamespace2 : callaza_a_clsAddOn.CALLAZA_p_PrefixNamespace);
                 // parameter1 uses AddOnCode only when TablePrefix equals 2, otherwise AddOnPrefix.
-                string str3 = str2.Replace("callaza_parameter1", (int)callaza_a_clsAddOn.CALLAZA_p_TablePrefix != 2 ? callaza_a_clsAddOn.CALLAZA_p_AddOnPrefix : callaza_a_clsAddOn.CALLAZA_p_AddOnCode);
-                string str4 = CALLAZA_DBEXEC.callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(str3);
+                string sSelectPrefix = sSelectNamespace.Replace("callaza_parameter1", (int)callaza_a_clsAddOn.CALLAZA_p_TablePrefix != 2 ? callaza_a_clsAddOn.CALLAZA_p_AddOnPrefix : callaza_a_clsAddOn.CALLAZA_p_AddOnCode);
+                string sStep = CALLAZA_DBEXEC.callaza_i_clsAddOn.CALLAZA_p_Bussiness.CALLAZA_m_GetFirstValueFromRecord(sSelectPrefix);
                 // An empty result counts as 0.
-                int num = str4 == "" ? 0 : CALLAZA_DBEXEC.callaza_i_clsParentForm.CALLAZA_m_ParseInt(str4);
+                int iStep = sStep == "" ? 0 : CALLAZA_DBEXEC.callaza_i_clsParentForm.CALLAZA_m_ParseInt(sStep);
                 int a_iStep1 = 0;
                 checked
                 {
                     int a_iStep2 = a_iStep1 + 1;
-                    if (flag && num == a_iStep1)
-                        num = a_iStep2;
+                    if (bResult && iStep == a_iStep1)
+                        iStep = a_iStep2;
                     ++a_iStep1;
                     ++a_iStep2;
-                    if (flag && num == a_iStep1)
-                        num = a_iStep2;
+                    if (bResult && iStep == a_iStep1)
+                        iStep = a_iStep2;
                     ++a_iStep1;
                     ++a_iStep2;
                 }
             }
-            return flag;
+            return bResult;
         }
 
         /// <summary>
