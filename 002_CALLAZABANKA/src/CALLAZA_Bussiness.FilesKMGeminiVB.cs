@@ -652,7 +652,7 @@ namespace CALLAZA.BANKA {
 
                     //Pole 78: Číslo účtu příjemce (34)        IBAN
                     st_value = dr_detaily["IBAN"].ToString().Replace(" ", ""); //Gemini nechce medzery v IBANe.
-                    st_help = st_value.ToString().PadRight(34, Char.Parse(" ")).Substring(0, 34);
+                    st_help = st_value.PadRight(34, Char.Parse(" ")).Substring(0, 34);
                     st_lineOut += st_help;
 
                     //Pole 81: Poplatky (3)

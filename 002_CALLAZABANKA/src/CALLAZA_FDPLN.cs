@@ -780,12 +780,12 @@ namespace CALLAZA.BANKA
                                                             foreach (DataRow l_dr in _dtRptExport.Rows)
                                                             {
                                                                 l_sAVIZO = l_dr["AVIZO"].ToString();
-                                                                l_sRptExportFile = CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + this.callaza_i_sSeries.ToString() + "_" + l_dr[0].ToString() + "_" + l_sAVIZO + ".pdf";
+                                                                l_sRptExportFile = CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + this.callaza_i_sSeries + "_" + l_dr[0].ToString() + "_" + l_sAVIZO + ".pdf";
                                                                 this.CALLAZA_m_TlacPlatAviza(callaza_i_sSeries, l_dr[0].ToString(), l_sRptExportFile);
                                                             }
 
                                                             callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, this.callaza_i_sFormName, "CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE_06");
-                                                            callaza_i_sErrMsg = callaza_i_sErrMsg + CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + callaza_i_sSeries.ToString() + "_*.pdf";
+                                                            callaza_i_sErrMsg = callaza_i_sErrMsg + CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + callaza_i_sSeries + "_*.pdf";
                                                             callaza_i_sErrMsg = callaza_i_sErrMsg + " (" + _dtRptExport.Rows.Count + ")";
                                                             CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "", "", "");
 
@@ -832,7 +832,7 @@ namespace CALLAZA.BANKA
                                                                     l_sAVIZO = l_dr["AVIZO"].ToString();
                                                                     try
                                                                     {
-                                                                        if (CALLAZA_p_Bussiness.m_AddAttachments(CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath, _sRptExportFileAvizo + "_" + callaza_i_sSeries.ToString() + "_" + l_dr[0].ToString() + "_" + l_sAVIZO + ".pdf", out l_iAttachments))
+                                                                        if (CALLAZA_p_Bussiness.m_AddAttachments(CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath, _sRptExportFileAvizo + "_" + callaza_i_sSeries + "_" + l_dr[0].ToString() + "_" + l_sAVIZO + ".pdf", out l_iAttachments))
                                                                         {
                                                                             CALLAZA_p_Bussiness.m_SendEMail(l_sSubject.Replace("%par1%", l_sAVIZO), l_sBodyEmail.Replace("%par1%", l_sAVIZO), l_dr["NAME_TO"].ToString(), l_dr["EMAIL"].ToString(), l_dr[0].ToString(), "ContactPerson", l_iAttachments);
 
@@ -841,7 +841,7 @@ namespace CALLAZA.BANKA
                                                                         else
                                                                         {
                                                                             l_iERR++;
-                                                                            l_htERR[l_dr[0].ToString()] = _sRptExportFileAvizo + "_" + callaza_i_sSeries.ToString() + "_" + l_dr[0].ToString() + "_" + l_sAVIZO + ".pdf";
+                                                                            l_htERR[l_dr[0].ToString()] = _sRptExportFileAvizo + "_" + callaza_i_sSeries + "_" + l_dr[0].ToString() + "_" + l_sAVIZO + ".pdf";
                                                                         }
                                                                     }
                                                                     catch (Exception e)

@@ -470,12 +470,12 @@ namespace CALLAZA.BANKA
                                                         foreach (DataRow dr in _dtRptExport.Rows)
                                                         {
                                                             sAvizo = dr["AVIZO"].ToString();
-                                                            sRptExportFile = this.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + this.callaza_i_sSeries.ToString() + "_" +
+                                                            sRptExportFile = this.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + this.callaza_i_sSeries + "_" +
                                                                              dr[0].ToString() + "_" + sAvizo + ".pdf";
                                                             CALLAZA_m_TlacPlatAviza(this.callaza_i_sSeries, dr[0].ToString(), sRptExportFile);
                                                         }
                                                         callaza_i_sErrMsg = CALLAZA_Lang.CALLAZA_m_GetErrMsgForm(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ITEM_PRESSED_BeforeActionFALSE_03");
-                                                        callaza_i_sErrMsg += this.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + this.callaza_i_sSeries.ToString() + "_*.pdf";
+                                                        callaza_i_sErrMsg += this.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath + _sRptExportFileAvizo + "_" + this.callaza_i_sSeries + "_*.pdf";
                                                         callaza_i_sErrMsg += " (" + _dtRptExport.Rows.Count.ToString() + ")";
                                                         this.CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(callaza_i_sErrMsg, 1, "", "", "");
 
@@ -521,7 +521,7 @@ namespace CALLAZA.BANKA
                                                                 {
                                                                     if (this.CALLAZA_p_Bussiness.
                                                                           m_AddAttachments(this.CALLAZA_p_AddOn.CALLAZA_p_ReportsDirectoryPath,
-                                                                                           _sRptExportFileAvizo + "_" + callaza_i_sSeries.ToString() + "_" +
+                                                                                           _sRptExportFileAvizo + "_" + callaza_i_sSeries + "_" +
                                                                                            dr[0].ToString() + "_" + sAvizo + ".pdf", out attCount))
                                                                     {
                                                                         this.CALLAZA_p_Bussiness.m_SendEMail(sSubject.Replace("%par1%", sAvizo),
@@ -534,7 +534,7 @@ namespace CALLAZA.BANKA
                                                                     else
                                                                     {
                                                                         k++;
-                                                                        htExFiles[dr[0].ToString()] = _sRptExportFileAvizo + "_" + callaza_i_sSeries.ToString() + "_" + dr[0].ToString() + "_" + sAvizo + ".pdf";
+                                                                        htExFiles[dr[0].ToString()] = _sRptExportFileAvizo + "_" + callaza_i_sSeries + "_" + dr[0].ToString() + "_" + sAvizo + ".pdf";
                                                                     }
                                                                 }
                                                                 catch (Exception ex)
