@@ -290,11 +290,11 @@ namespace CALLAZA.BANKA
                 string sAddress2 = "";
                 string sAddress3 = "";
                 this.CALLAZA_m_GetCompanyAddresses(out sAddress1, out sAddress2, out sAddress3, false);
-                // 0x23 is 35. Addresses are upper-cased, cut to 35 and trimmed. An empty one is
+                // Addresses are upper-cased, cut to 35 and trimmed. An empty one is
                 // skipped below.
-                sAddress1 = sAddress1.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23).Trim();
-                sAddress2 = sAddress2.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23).Trim();
-                sAddress3 = sAddress3.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23).Trim();
+                sAddress1 = sAddress1.ToUpper().PadRight(35, ' ').Substring(0, 35).Trim();
+                sAddress2 = sAddress2.ToUpper().PadRight(35, ' ').Substring(0, 35).Trim();
+                sAddress3 = sAddress3.ToUpper().PadRight(35, ' ').Substring(0, 35).Trim();
                 IEnumerator enumerator = dtPayments.Rows.GetEnumerator();
                 try
                 {
@@ -339,7 +339,7 @@ namespace CALLAZA.BANKA
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
                         sLine = "DI:";
                         this.CALLAZA_m_GetAdminInfo("CompanyName", ref sValue);
-                        sValue = sValue.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23).Trim();
+                        sValue = sValue.ToUpper().PadRight(35, ' ').Substring(0, 35).Trim();
                         sLine = sLine + sValue;
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
                         // Each address line is indented three spaces and written only when
@@ -374,11 +374,11 @@ namespace CALLAZA.BANKA
                         sLine = "KI:";
                         if (htBP["BNBU"].ToString().ToUpper() == "Y")
                         {
-                            sValue = htBPBank["acctname"].ToString().ToUpper().PadRight(0x23, ' ').Substring(0, 0x23).Trim();
+                            sValue = htBPBank["acctname"].ToString().ToUpper().PadRight(35, ' ').Substring(0, 35).Trim();
                         }
                         else
                         {
-                            sValue = row["CardName"].ToString().ToUpper().PadRight(0x23, ' ').Substring(0, 0x23).Trim();
+                            sValue = row["CardName"].ToString().ToUpper().PadRight(35, ' ').Substring(0, 35).Trim();
                         }
                         sLine = sLine + sValue;
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
@@ -519,9 +519,9 @@ namespace CALLAZA.BANKA
                 this.CALLAZA_m_GetCompanyAddresses(out sAddress1, out sAddress2, out sAddress3, false);
                 // These lines are not trimmed, unlike the .CFD format, so each stays exactly 35
                 // characters with trailing spaces.
-                sAddress1 = sAddress1.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23);
-                sAddress2 = sAddress2.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23);
-                sAddress3 = sAddress3.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23);
+                sAddress1 = sAddress1.ToUpper().PadRight(35, ' ').Substring(0, 35);
+                sAddress2 = sAddress2.ToUpper().PadRight(35, ' ').Substring(0, 35);
+                sAddress3 = sAddress3.ToUpper().PadRight(35, ' ').Substring(0, 35);
                 IEnumerator enumerator = dtPayments.Rows.GetEnumerator();
                 try
                 {
@@ -569,7 +569,7 @@ namespace CALLAZA.BANKA
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
                         sLine = "DI:";
                         this.CALLAZA_m_GetAdminInfo("CompanyName", ref sValue);
-                        sValue = sValue.ToUpper().PadRight(0x23, ' ').Substring(0, 0x23);
+                        sValue = sValue.ToUpper().PadRight(35, ' ').Substring(0, 35);
                         sLine = sLine + sValue;
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
                         if (sAddress1.Trim() != "")
@@ -612,11 +612,11 @@ namespace CALLAZA.BANKA
                         sLine = "KI:";
                         if (htBP["BNBU"].ToString().ToUpper() == "Y")
                         {
-                            sValue = htBPBank["acctname"].ToString().ToUpper().PadRight(0x23, ' ').Substring(0, 0x23);
+                            sValue = htBPBank["acctname"].ToString().ToUpper().PadRight(35, ' ').Substring(0, 35);
                         }
                         else
                         {
-                            sValue = row["CardName"].ToString().ToUpper().PadRight(0x23, ' ').Substring(0, 0x23);
+                            sValue = row["CardName"].ToString().ToUpper().PadRight(35, ' ').Substring(0, 35);
                         }
                         sLine = sLine + sValue;
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
@@ -652,7 +652,7 @@ namespace CALLAZA.BANKA
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
                         sLine = "AV:";
                         // The note is padded or cut to exactly 35 characters.
-                        sValue = row["Pozn"].ToString().PadRight(0x23, ' ').Substring(0, 0x23);
+                        sValue = row["Pozn"].ToString().PadRight(35, ' ').Substring(0, 35);
                         sLine = sLine + sValue;
                         writer.WriteLine(base.CALLAZA_m_PrekodujRetazec(sLine, "", false));
                     }
