@@ -2998,7 +2998,11 @@ namespace CALLAZA.BANKA
                                 case "FA":
                                     l_sTable = "OPCH";
                                     break;
+                                case "ZP":
+                                    l_sTable = "ODPO";
+                                    break;
                                 case "PF":
+                                case "PZ":
                                     l_sTable = "ODRF";
                                     break;
                                 case "PC":
@@ -3006,6 +3010,18 @@ namespace CALLAZA.BANKA
                                     break;
                                 case "CU":
                                     l_sTable = "OCPI";
+                                    break;
+                                case "OF":
+                                    l_sTable = "OINV";
+                                    break;
+                                case "CS":
+                                    l_sTable = "OCSI";
+                                    break;
+                                case "OD":
+                                    l_sTable = "ORIN";
+                                    break;
+                                case "DP":
+                                    l_sTable = "ORCT";
                                     break;
                             }
                             l_sTemp = l_sTemp.Replace("callaza_parameter5", l_sTable);
