@@ -339,8 +339,8 @@ namespace CALLAZA.BANKA
 
         /// <summary>
         /// Runs on a worker thread. It makes the progress form its own caller, shows the position
-        /// and triggers menu 9459. An exception rethrown here is not caught by the loop in
-        /// BulkInternalReconciliations, which runs on another thread.
+        /// and triggers menu 9459. An exception is shown here, as the loop in
+        /// BulkInternalReconciliations runs on another thread and cannot catch it.
         /// </summary>
         private void CALLAZA_m_Thread_BulkInternalReconciliations()
         {
@@ -356,7 +356,7 @@ namespace CALLAZA.BANKA
             }
             catch (Exception e)
             {
-                throw e;
+                CALLAZA_p_AddOn.CALLAZA_p_SboApplication.MessageBox(e.Message);
             }
         }
         #endregion
