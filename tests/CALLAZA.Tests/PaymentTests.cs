@@ -11,13 +11,13 @@ namespace CALLAZA.Tests
     {
         private readonly CALLAZA_Client callaza_i_client = new CALLAZA_Client();
 
-        /// <summary>The method PRIKAZ writes bank files of the structure into a new folder of its own, named PF….dat where the
+        /// <summary>The method PRIKAZ (or the one given) writes bank files of the structure into a new folder of its own, named PF….dat where the
         /// format takes the method's prefix and extension.</summary>
-        private string Method(string callaza_a_sStructure)
+        private string Method(string callaza_a_sStructure, string callaza_a_sMethod = "PRIKAZ")
         {
             string l_sDir = Path.Combine(Path.GetTempPath(), "callaza_bank_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(l_sDir);
-            callaza_i_client.Do("sql UPDATE OPYM SET U_WELRILIO_STR = '" + callaza_a_sStructure + "', U_WELRILIO_OUTF = '" + l_sDir + "', U_WELRILIO_EXT = 'dat', U_WELRILIO_PREF = 'PF' WHERE PayMethCod = 'PRIKAZ'");
+            callaza_i_client.Do("sql UPDATE OPYM SET U_WELRILIO_STR = '" + callaza_a_sStructure + "', U_WELRILIO_OUTF = '" + l_sDir + "', U_WELRILIO_EXT = 'dat', U_WELRILIO_PREF = 'PF' WHERE PayMethCod = '" + callaza_a_sMethod + "'");
             return l_sDir;
         }
 
@@ -76,6 +76,32 @@ namespace CALLAZA.Tests
             Assert.DoesNotContain("was shortened", l_sOut);
             Assert.Empty(Directory.GetFiles(l_sDir));
             Assert.Equal("0", callaza_i_client.Value("SELECT COUNT(*) FROM \"@WELRILIO_BABO1\""));
+        }
+
+        [Fact]
+        public void B5_ForeignCurrencyDownPaymentMarkedAloneIsConvertedAtTheDaysRate()
+        {
+            string l_sDir = Method("M05", "PRIKAZ_Z");
+            string l_sOut = callaza_i_client.Do("sql INSERT INTO ODPO (DocEntry, DocNum, ObjType, CANCELED, DocStatus, DocDueDate, CardCode, CardName, NumAtCard, DocCur, DocRate, DocTotal, DocTotalFC, PaidToDate, PaidFC, PeyMethod) "
+                + "VALUES (2, 260202, '204', 'N', 'O', '20261231', 'D0004', 'Delta CZ s.r.o.', '2026101', 'CZK', 0.04, 400, 10000, 0, 0, 'PRIKAZ_Z')",
+                "menu WELRILIO_KB_CALLAZA_FVPLN", "set CALLAZA_CMet PRIKAZ_Z", "set CALLAZA_CMen CZK", "set CALLAZA_EDatDo 20270131", "set CALLAZA_EDSpl " + DateTime.Today.ToString("yyyyMMdd"),
+                "press 3", "cell CALLAZA_MFakt Col12 2 Y", "answer 1", "press 3");
+            Assert.True(Directory.GetFiles(l_sDir).Length == 1, l_sOut);
+            Assert.Equal("400", callaza_i_client.Value("SELECT U_WELRILIO_AmountS FROM \"@WELRILIO_BABO1\" WHERE U_WELRILIO_InvType = 'ZP'"));
+        }
+
+        [Theory]
+        [InlineData("S03")]
+        [InlineData("C06")]
+        public void B5_XmlFileGivesAPayeeAbroadTheCountryOfItsAddress(string callaza_a_sStructure)
+        {
+            string l_sDir = Method(callaza_a_sStructure, "PRIKAZ_Z");
+            string l_sOut = callaza_i_client.Do("sql UPDATE OPCH SET NumAtCard = '55012' WHERE DocNum = 260005", "sql UPDATE OCRD SET DflAccount = '0000000019' WHERE CardCode = 'D0005'",
+                "menu WELRILIO_KB_CALLAZA_FVPLN", "set CALLAZA_CMet PRIKAZ_Z", "set CALLAZA_EDatDo 20270131", "set CALLAZA_EDSpl " + DateTime.Today.ToString("yyyyMMdd"),
+                "press 3", "press 5", "answer 1", "answer 1", "answer 1", "press 3");
+            string[] l_asFiles = Directory.GetFiles(l_sDir);
+            Assert.True(l_asFiles.Length == 1, l_sOut);
+            Assert.Matches("<Nm>Epsilon GmbH</Nm>\\s*<PstlAdr>\\s*<Ctry>DE</Ctry>", File.ReadAllText(l_asFiles[0]));
         }
 
         [Fact]
