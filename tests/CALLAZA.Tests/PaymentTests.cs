@@ -11,8 +11,8 @@ namespace CALLAZA.Tests
     {
         private readonly CALLAZA_Client callaza_i_client = new CALLAZA_Client();
 
-        /// <summary>The method PRIKAZ (or the one given) writes bank files of the structure into a new folder of its own, named PF….dat where the
-        /// format takes the method's prefix and extension.</summary>
+        /// <summary>The method PRIKAZ (or the one given) writes bank files of the structure into a new folder of its own,
+        /// named PF….dat where the format takes the method's prefix and extension.</summary>
         private string Method(string callaza_a_sStructure, string callaza_a_sMethod = "PRIKAZ")
         {
             string l_sDir = Path.Combine(Path.GetTempPath(), "callaza_bank_" + Guid.NewGuid().ToString("N"));
